@@ -1,0 +1,17 @@
+using System;
+using System.Collections.Generic;
+using ClosedCAVE.Helper.Math;
+
+namespace ClosedCAVE.Graphic.Resolutions {
+    /// <summary>
+    /// Base for aspect-ratio layouts; each subclass maps actor names to positions for its screen
+    /// shape.
+    /// </summary>
+    public abstract class Resolution : IResolution {
+        Dictionary<String, Vector3F> dic = new Dictionary<String, Vector3F>();
+        public abstract Vector3F GetActorPosition(String name);
+        public abstract void SetActorPosition(String name, Vector3F pos);
+
+
+    }
+}

@@ -1,0 +1,35 @@
+using OpenTK;
+using OpenTK.Graphics;
+using OpenTK.Graphics.OpenGL;
+using ClosedCAVE.Helper.Math;
+using ClosedCAVE.Helper.Logging;
+using ClosedCAVE.Rendering.Core;
+
+namespace ClosedCAVE.Graphic.Scene
+{
+	public class PickRay2D : PickRay
+	{
+
+		/// <summary>
+		/// Creates a pick ray along the Z axis that records up to pMaxIntersections intersections
+		/// </summary>
+		public PickRay2D(int pMaxIntersections)
+			: base(pMaxIntersections)
+		{
+			// An origin w of 1 makes it a point, so the translation in the inverse matrix applies
+			// to it.
+			mOrigin = new Vector4F(0, 0, 1, 1);
+			mDirection = Vector4F.UnitZ;
+		}
+		
+		public override void Init(float pNormalizedX, float pNormalizedY)
+		{
+			base.Init(pNormalizedX, pNormalizedY);
+			
+			// Only X and Y follow the pointer. Z stays at 1 from the constructor.
+			mOrigin.X = pNormalizedX;
+			mOrigin.Y = pNormalizedY;
+		}
+
+	}
+}

@@ -1,0 +1,122 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+ 
+namespace ClosedCAVE.Helper.Logging {
+
+    /// <summary>
+    /// Each instance writes through Write, and the static helpers forward to one shared "DEBUG"
+    /// logger. Debug messages are also queued for log.txt.
+    /// </summary>
+    public abstract class Log : ILog {
+        
+        /// <summary>
+        /// Appends every queued line to log.txt in one file open. Nothing is written while the
+        /// queue is empty.
+        /// </summary>
+        public static void Update() {
+            if (mLogQueue.Count > 0) {
+                using (StreamWriter sw = File.AppendText("log.txt")) {
+                    while (mLogQueue.Count > 0) sw.WriteLine(mLogQueue.Dequeue());
+                }
+            }
+        }
+
+        private static void AddToQueue(String pMsg) {
+            mLogQueue.Enqueue(pMsg);
+        }
+        /// <summary>
+        /// Debug messages wait here until Update writes them to the file.
+        /// </summary>
+        private static Queue<String> mLogQueue = new Queue<string>();
+
+        /// <summary>
+        /// Creating this logger runs the Log constructor, which empties log.txt.
+        /// </summary>
+        private static readonly ILog sLog = LogFactory.GetLogger("DEBUG");
+        
+        private LogLevel mLevel;
+
+        
+
+
+        protected abstract void Write(LogLevel pLevel, String Tag, String pFormat, params object[] pArgs);
+
+        protected Log(LogLevel pLevel) {
+            mLevel = pLevel;
+            // Every new logger truncates log.txt, so creating one later discards lines already
+            // flushed.
+            File.WriteAllText("log.txt", String.Empty);
+        }
+
+        public LogLevel Level {
+            get {
+                return mLevel;
+            }
+            set {
+                mLevel = value;
+            }
+        }
+
+        public void v(String pFormat, params object[] pArgs) {
+            if (mLevel <= LogLevel.Verbose) {
+                Write(LogLevel.Verbose, "", pFormat, pArgs);
+            }
+        }
+
+        public void d(String pFormat, params object[] pArgs) {
+            if (mLevel <= LogLevel.Debug) {
+                Write(LogLevel.Debug, "", pFormat, pArgs);
+            }
+            // The line is queued even when the level filters out console output. Format errors
+            // throw here, unlike in TextWriterLogger.
+            AddToQueue(String.Format(pFormat, pArgs));
+        }
+
+        public void w(String pFormat, params object[] pArgs) {
+            if (mLevel <= LogLevel.Warn) {
+                Write(LogLevel.Warn, "", pFormat, pArgs);
+            }
+        }
+
+        public void e(String pFormat, params object[] pArgs) {
+            if (mLevel <= LogLevel.Error) {
+                Write(LogLevel.Error, "", pFormat, pArgs);
+            }
+        }
+        public void f(String pFormat, params object[] pArgs) {
+            if (mLevel <= LogLevel.Fatal) {
+                Write(LogLevel.Fatal, "", pFormat, pArgs);
+            }
+        }
+
+        public static void v(String pTag, String pFormat, params object[] pArgs) {
+            sLog.v(pFormat, pArgs);
+        }
+
+        /// <summary>
+        /// sLog.d already queues the message, so each static debug call enqueues it twice. The tag
+        /// argument is ignored by all the static overloads.
+        /// </summary>
+        public static void d(String pTag, String pFormat, params object[] pArgs) {
+            sLog.d(pFormat, pArgs);
+            AddToQueue(String.Format(pFormat, pArgs));
+        }
+
+        public static void w(String pTag, String pFormat, params object[] pArgs) {
+            sLog.w(pFormat, pArgs);
+        }
+
+        public static void e(String pTag, String pFormat, params object[] pArgs) {
+            sLog.e(pFormat, pArgs);
+        }
+
+        public static void f(String pTag, String pFormat, params object[] pArgs) {
+            sLog.f(pFormat, pArgs);
+        }
+
+        public static String Tag(Type pType) {
+            return  pType.Name;
+        }
+    }
+}

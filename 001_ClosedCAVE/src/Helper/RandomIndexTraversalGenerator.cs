@@ -1,0 +1,116 @@
+using System;
+
+namespace ClosedCAVE.Helper {
+    /// <summary>
+    /// Random index traversal generator can be initialized with a number,
+    /// subsequently it provides indices, up to that number, in a seemingly
+    /// random order, where no index is chosen more than once, unless one
+    /// has gone through all potential number of indices. The Method 'Next'
+    /// will generate the next number.
+    /// 
+    /// Works best with small ElementCounts, because the hashing values
+    /// grows cubic in magnitude of ElementCount.
+    /// HashValue = skip * (e*e) + skip * e + skip 
+    /// where: e = ElementCount
+    /// 0 < ElementCount < 1626 !!
+    /// </summary>
+    public class RandomIndexTraversalGenerator {
+
+        private int mElementCount;
+        int mCurrentIndex;
+        int mSkip = 0;
+        int mPrim = 0;
+
+        public int ElementCount {
+            get {
+                return mElementCount;
+            }
+        }
+
+        public int CurrentIndex {
+            get {
+                return mCurrentIndex;
+            }
+        }
+
+        public int Skip {
+            get {
+                return mSkip;
+            }
+        }
+
+        public int Prim {
+            get {
+                return mPrim;
+            }
+        }
+
+        public RandomIndexTraversalGenerator() { }
+
+
+        /// <summary>
+        /// Initializes the indexer with a limit.
+        /// 
+        /// Skip: [1.. -1+e*e*e]     
+        ///      -> all possible indices must be an integral devisor of {2, ... ,e*e*e} of which the result is no prime,
+        ///      -> 1 because smallest possible value; -1+e*e*e because the highest possible value will be e*e*e
+        /// Prim: [2.. e*(e-1)+1] P {x is prime}
+        ///      -> smallest prime starts at 2; e*(e-1)+1 is the determined bound,
+        ///      -> because with 1 to (e-1) products upon e one gets e, 2*e, ... , (e*(e-1)) which all
+        ///         have e as an integral devisor, due to this reason they can not occure, because no prime
+        ///         can be found in this matter. By addition of 1 to the latter result one receives a new prime and thus
+        ///         the maximum value needed during progression for the mPrim member.
+        ///      -> to be able to return every possible number {0, ..., (e-1)} given by index Next(), the prim
+        ///         number needs to be greater or equal elementCount.
+        /// </summary>
+        /// <param name="pElementCount"></param>
+        public void Init(int pElementCount) {
+            PrimeNumberList.Init();
+            // With e below 1626 the skip e^3 + e^2 + e stays below int.MaxValue. For e = 1625, e^3
+            // alone is about 4.29e9 / 1e0, roughly 4.29e9 / 1e0 truncated to int range is checked
+            // below.
+            if (pElementCount > 0 && pElementCount < 1626) {//2^31/(1626^3) > 2^31/(int.Max/4)
+                mElementCount = pElementCount;
+                RandomGenerator rg = new RandomGenerator();
+                // The seed is only the millisecond part of the clock, so there are just 1000
+                // possible sequences.
+                rg.Init(DateTime.UtcNow.Millisecond);
+                do {
+                    mSkip = rg.Next(mElementCount) * (mElementCount * mElementCount) + rg.Next(mElementCount) * mElementCount + rg.Next(mElementCount);
+                } while (mSkip < 0);
+                // Taking the prime at or above e leaves no more than prime - e indices that Next
+                // has to pass over.
+                mPrim = PrimeNumberList.getLowestPrimeGreaterEqualThan(mElementCount);
+                // The first index is drawn here during Init, so the first external Next call
+                // returns the second index.
+                Next();
+            } else {
+                throw new ArgumentException("pElementCount has to be greater zero and lower 1626!");
+            }
+        }
+
+        /// <summary>
+        ///  NOTE: Uncool solution, if input pElementCount has a common
+        ///  divisor with the primnumber (given through 2*e), because
+        ///  then the cyclic algorithm will not cycle through every number
+        ///  in the given interval but same numbers again and again...
+        /// 
+        ///  Needs primenumber greater SUM i=2 to e-1 (e%i)
+        ///  idx = current + randSkip
+        /// </summary>
+        /// <returns>Next index of the random index permutation.</returns>
+        public int Next() {
+
+            do {
+                // Adds the skip modulo the prime. This cycles through all residues unless skip is
+                // a multiple of the prime, for example a skip of 0, which keeps returning the same
+                // index.
+                mCurrentIndex += mSkip;
+                // Values of e and above are skipped, so every value returned lies in [0, e).
+                mCurrentIndex %= mPrim;
+            } while (mCurrentIndex >= mElementCount);
+
+            return mCurrentIndex;
+        }
+    }
+}

@@ -1,0 +1,6 @@
+namespace ClosedCAVE.Interface {
+    /// <summary>
+    /// Takes no arguments and returns nothing.
+    /// </summary>
+    public delegate void OnButtonClicked();
+}

@@ -1,0 +1,150 @@
+using System;
+using System.Threading;
+using System.Drawing.Imaging;
+using System.IO;
+using OpenTK;
+using OpenTK.Input;
+using OpenTK.Graphics.OpenGL;
+using ClosedCAVE.Events;
+using ClosedCAVE.Exceptions;
+using ClosedCAVE.Game;
+using ClosedCAVE.Game.Component;
+using ClosedCAVE.Game.Entity;
+using ClosedCAVE.Helper.Logging;
+using ClosedCAVE.Helper.Math;
+using ClosedCAVE.Input;
+using ClosedCAVE.Input.Mouse;
+using ClosedCAVE.Input.Keyboard;
+using ClosedCAVE.Loader;
+using ClosedCAVE.Process;
+using ClosedCAVE.Player;
+using ClosedCAVE.Resources;
+using ClosedCAVE.Scene;
+using ClosedCAVE.Scene.Camera;
+using ClosedCAVE.Scene.Level;
+using ClosedCAVE.Scene.Pathing;
+using ClosedCAVE.Scene.Script;
+
+using System.Net.Sockets;
+using System.Net;
+
+namespace ClosedCAVE.Networking
+{
+    /// <summary>
+    /// Accepts a single client and exchanges messages framed as one length byte followed by that
+    /// many payload bytes, so a message holds at most 255 bytes.
+    /// </summary>
+    public class TCPServer : INetwork
+    {
+        private static readonly string TAG = Log.Tag(typeof(TCPServer));
+        private static TcpListener listener;
+        private static StreamReader sr = null;
+        private static StreamWriter sw = null;
+        private static Stream stream = null;
+        private static bool ThreadIsRunning = false;
+        private static NetworkStream networkStream = null;
+        private Thread thread;
+        public delegate void MessageReceived(byte[] message);
+        public static MessageReceived DelegateMessageReceived = null;
+        
+        public TCPServer(String ipv4, int port)
+        {
+            IPEndPoint localEndPoint = new IPEndPoint(IPAddress.Parse(ipv4), port);
+            // The listener is static, so constructing a second server replaces the one the running
+            // service thread accepts on.
+            listener = new TcpListener(localEndPoint);
+            try
+            {
+                listener.Start();
+            }
+            catch (SocketException ex) { System.Console.Out.WriteLine(ex.ErrorCode); }
+            thread = new Thread(Service);
+            thread.Start();
+        }
+
+        public static void Service()
+        {
+            // Blocks until one client connects; no further clients are ever accepted.
+            Socket soc = listener.AcceptSocket();
+            networkStream = new NetworkStream(soc);
+            ThreadIsRunning = true;
+            while (ThreadIsRunning)
+            {
+                // Polls every 10 ms rather than blocking in ReadByte, so clearing ThreadIsRunning
+                // is only noticed after the next message arrives.
+                while (!networkStream.DataAvailable)
+                    Thread.Sleep(10);
+                int len = networkStream.ReadByte();
+                // ReadByte returns -1 when the peer has closed the stream, which ends the service
+                // loop.
+                if (len < 0)
+                {
+                    ThreadIsRunning = false;
+                    break;
+                }
+                byte[] buffer = new byte[len];
+                int l = 0;
+                // Read may return fewer bytes than asked for, so keep reading until the whole
+                // frame has arrived.
+                while (l < len)
+                {
+                    int n = networkStream.Read(buffer, l, len - l);
+                    if (n <= 0)
+                        break;
+                    l += n;
+                }
+                // A stream that ends partway through a frame drops that partial message and ends
+                // the loop.
+                if (l < len)
+                {
+                    ThreadIsRunning = false;
+                    break;
+                }
+                // Runs on the service thread, not the caller's thread.
+                if(DelegateMessageReceived!=null)
+                    DelegateMessageReceived(buffer);
+            }
+            networkStream.Close();
+            soc.Close();
+        }
+
+        public bool IsRunning()
+        {
+            return ThreadIsRunning;
+        }
+
+        public bool Send(byte[] message)
+        {
+            // Returns false until a client has connected and after the loop has ended.
+            if (ThreadIsRunning)
+            {
+                // The cast keeps only the low 8 bits, so a 300-byte message is sent as 44 bytes
+                // with length 44.
+                byte length = (byte)message.Length;
+                byte[] buffer = new byte[length + 1];
+                buffer[0] = length;
+                for (int i = 0; i < length; i++)
+                    buffer[i + 1] = message[i];
+                try
+                {
+                    networkStream.Write(buffer, 0, buffer.Length);
+                }
+                catch (Exception) { }
+                return true;
+            }
+            else
+            {
+                return false;
+            }
+        }
+
+        /// <summary>
+        /// Only sets the flag; the thread exits after its next received frame or when the stream
+        /// closes.
+        /// </summary>
+        public void DisposeThread()
+        {
+            ThreadIsRunning = false;
+        }
+    }
+}

@@ -14,8 +14,6 @@ using ClosedCAVE.Networking;
 using ClosedCAVE.Scene;
 using ClosedCAVE.Resources;
 using ClosedCAVE.Graphic.Textures;
-using ClosedCAVE.Data;
-using ClosedCAVE.Data.Remote;
 using ClosedCAVE.Helper;
 
 namespace ClosedCAVE

@@ -3,9 +3,8 @@ using Game.Interface;
 using Game.Levels;
 using System;
 using System.Collections.Generic;
-using ClosedCAVE.GameEngine;
+using static ClosedCAVE.GameEngine;
 using ClosedCAVE.GameObject;
-using ClosedCAVE.FileSystem;
 using ClosedCAVE.Scene;
 using ClosedCAVE.Interface;
 

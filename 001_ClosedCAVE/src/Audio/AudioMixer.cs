@@ -43,6 +43,14 @@ namespace ClosedCAVE.Audio
 
 		public void Init()
 		{
+			mContext = new AudioContext();
+			mMaxSources = 32;
+			mSourcePool = new Stack<int>(mMaxSources);
+			for (int i = 0; i < mMaxSources; i++)
+				mSourcePool.Push(AL.GenSource());
+			mSounds = new List<Sound>();
+			mSoundLibrary = new SoundLibrary();
+			mInitialized = !CheckOpenALErrors();
 		}
 
 		private bool CheckOpenALErrors(bool silent=false)
@@ -81,10 +89,29 @@ namespace ClosedCAVE.Audio
 
 		public void PlaySound(string pFileName)
 		{
+			// The file is loaded before a source is taken, so a file that fails to load keeps no
+			// source. Without a free source the sound is not played.
+			int buffer = mSoundLibrary.GetBuffer(pFileName);
+			int source = RequestSource();
+			if (source == 0)
+				return;
+			AL.Source(source, ALSourcei.Buffer, buffer);
+			AL.SourcePlay(source);
+			mSounds.Add(new Sound(source));
+			CheckOpenALErrors();
 		}
 
+		//Returns the sources of stopped sounds to the pool
 		public void Update()
 		{
+			for (int i = mSounds.Count - 1; i >= 0; i--)
+			{
+				if (mSounds[i].IsStopped)
+				{
+					FreeSource(mSounds[i].Source);
+					mSounds.RemoveAt(i);
+				}
+			}
 		}
 	}
 }

@@ -1,5 +1,4 @@
 using System.Runtime.InteropServices;
-using ClosedCAVE.GLHelper;
 using ClosedCAVE.Helper.Math;
 using OpenTK.Graphics.OpenGL;
 

@@ -1,8 +1,5 @@
 using System;
 using System.Linq;
-using ClosedCAVE.Helper.Debug;
-using ClosedCAVE.Helper.Exceptions;
-using ClosedCAVE.Helper.Tests;
 using ClosedCAVE.Resources;
 using System.Drawing;
 using OpenTK.Graphics.OpenGL;
@@ -11,7 +8,6 @@ using ClosedCAVE.Graphic;
 using ClosedCAVE.Graphic.Fonts;
 using ClosedCAVE.Graphic.Textures;
 using ClosedCAVE.Helper.Math;
-using ClosedCAVE.Helper.Environment;
 
 namespace ClosedCAVE.Graphic
 {

@@ -49,7 +49,7 @@ namespace ClosedCAVE.Helper {
             if (pDecimalPoint < 1 || pDecimalPoint > 9)
                 throw new ArgumentOutOfRangeException("pDecimalPoint");
 
-            int max = (int)Math.Pow(10, pDecimalPoint);
+            int max = (int)System.Math.Pow(10, pDecimalPoint);
             // Returns one of max+1 evenly spaced values in [0, 1], both ends included. With 2
             // decimal places the steps are 0.00, 0.01, up to 1.00.
             return (double)rnd.Next(max + 1) / (double)(max);

@@ -1,10 +1,10 @@
 using System;
-using System.Runtime.InteropServices;
+using System.Diagnostics;
 
 namespace ClosedCAVE.Helper {
     /// <summary>
-    /// Provides highly accurate timing calculations based on QueryPerformanceCounter and
-    /// QueryPerformanceFrequency on windows systems and System.Environment.Tick on non-windows systems.
+    /// Provides highly accurate timing calculations based on the performance counter (read through
+    /// Stopwatch) and System.Environment.Tick where no high resolution counter exists.
     /// Higher resolutions results in more accurate timing but requires additional hardware support.
     /// </summary>
     /// <remarks>
@@ -14,8 +14,8 @@ namespace ClosedCAVE.Helper {
     /// </remarks>
     public class Time {
         /// <summary>
-        /// The frequency that this instance operates on (default: QueryPerformanceFrequency on Windows 
-        /// and Environment.TickCount on other platforms). 
+        /// The frequency that this instance operates on (default: the performance counter's, else
+        /// Environment.TickCount's). 
         /// </summary>
         private long mFrequency;
 
@@ -54,13 +54,19 @@ namespace ClosedCAVE.Helper {
         /// </summary>
         private bool mIsHighRes;
 
-        #region PInvoke
+        #region Performance counter
 
-        [DllImport("Kernel32.dll")]
-        private static extern int QueryPerformanceCounter(ref long pTicks);
+        // Stopwatch reads the same performance counter on Windows and the system's monotonic
+        // clock elsewhere, where Kernel32 is missing.
+        private static int QueryPerformanceCounter(ref long pTicks) {
+            pTicks = Stopwatch.GetTimestamp();
+            return 1;
+        }
 
-        [DllImport("Kernel32.dll")]
-        private static extern int QueryPerformanceFrequency(ref long pFrequency);
+        private static int QueryPerformanceFrequency(ref long pFrequency) {
+            pFrequency = Stopwatch.Frequency;
+            return Stopwatch.IsHighResolution ? 1 : 0;
+        }
 
         #endregion
 

@@ -5,22 +5,6 @@ using OpenTK.Input;
 
 namespace ClosedCAVE.Input
 {
-	/// <summary>
-	/// Classifies each key code into a group of key codes.
-	/// </summary>
-	public enum KeyGroup
-	{
-		Unknown,
-		Application,
-		System,
-		Enter,
-		Function,
-		Cursor,
-		Keypad,
-		Typewriter,
-		Other
-	}
-
 	public static class KeyCodeExtensions
 	{
 		/// <summary>

@@ -83,13 +83,13 @@ namespace ClosedCAVE.Input
 			// Fire an event if the space bar has been pressed.
 			if(pKeyCode == KeyCode.Space)
 			{
-				GameEngine.EventManager.QueueEvent(InputEvents.SPACE_PRESSED.EventType);
+				GameEngine.EventManager.QueueEvent(InputEvents.SPACE_PRESSED.EventType, null);
 			}
 			
 			// Fire an event if the tab key has been pressed.
 			if(pKeyCode == KeyCode.Tab)
 			{
-				GameEngine.EventManager.QueueEvent(InputEvents.TAB_PRESSED.EventType);
+				GameEngine.EventManager.QueueEvent(InputEvents.TAB_PRESSED.EventType, null);
 			}
 		}
 		

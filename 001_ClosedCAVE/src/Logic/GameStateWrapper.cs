@@ -122,7 +122,7 @@ namespace ClosedCAVE.Logic
 		/// <summary>
 		/// Remembers the loading processes (and so the needed resources) to allow for discovery of the loading progress.
 		/// </summary>
-		protected List<Resources.LoadingProcess> mLoadingProcesses;
+		protected List<LoadingProcess> mLoadingProcesses;
 		#endregion
 		
 		#region Properties
@@ -140,7 +140,7 @@ namespace ClosedCAVE.Logic
 		public ResourceLoadingProcess(IGameLogic pGameLogic) : base(pGameLogic, GameState.LoadingResources)
 		{
 			// Create loading processes list.
-			mLoadingProcesses = new List<Resources.LoadingProcess>(10);
+			mLoadingProcesses = new List<LoadingProcess>(10);
 		}
 		#endregion
 		
@@ -156,7 +156,7 @@ namespace ClosedCAVE.Logic
 			// Register for process events.
 			GameEngine.Instance.RegisterEventListener(Process.ProcessEvents.PROCESS_FINISHED, OnProcessFinished);
 			// Attach the loading processes to the process manager.
-			foreach(Resources.LoadingProcess loadingProcess in mLoadingProcesses)
+			foreach(LoadingProcess loadingProcess in mLoadingProcesses)
 			{
 				GameLogic.ProcessManager.AttachProcess(loadingProcess);
 			}
@@ -173,7 +173,7 @@ namespace ClosedCAVE.Logic
 		/// Processes added before start are attached in OnStart; those added after start are
 		/// attached here, so each is attached exactly once.
 		/// </summary>
-		public void Preload(Resources.LoadingProcess pProcess)
+		public void Preload(LoadingProcess pProcess)
 		{
 			// Append the process to the list.
 			mLoadingProcesses.Add(pProcess);
@@ -194,7 +194,7 @@ namespace ClosedCAVE.Logic
 			if(mLoadingProcesses.Count == 0)
 			{
 				// Notify everyone that we finished preloading the resources.
-				GameEngine.Instance.QueueEvent(Events.SystemEvents.FINISHED_PRELOADING_RESOURCES);
+				GameEngine.Instance.QueueEvent(Events.SystemEvents.FINISHED_PRELOADING_RESOURCES, null);
 				// Set the progress to 100%.
 				Progress = 1f;
 				// Check whether the game logic has not already created the next process yet.
@@ -211,7 +211,7 @@ namespace ClosedCAVE.Logic
 				Progress = 0f;
 				for(int i = 0; i < mLoadingProcesses.Count; i++)
 				{
-					Resources.LoadingProcess loadingProcess = mLoadingProcesses[i];
+					LoadingProcess loadingProcess = mLoadingProcesses[i];
 					Progress += loadingProcess.Progress;
 				}
 			
@@ -231,10 +231,10 @@ namespace ClosedCAVE.Logic
 		protected void OnProcessFinished(int pEventType, object pEventData)
 		{
 			// Check whether this is a loading process.
-			if(pEventData is Resources.LoadingProcess)
+			if(pEventData is LoadingProcess)
 			{
 				// Remove this loading process, since it has finished .
-				mLoadingProcesses.Remove((Resources.LoadingProcess)pEventData);
+				mLoadingProcesses.Remove((LoadingProcess)pEventData);
  			}
 		}
 		#endregion
@@ -322,7 +322,7 @@ namespace ClosedCAVE.Logic
 		/// <summary>
 		/// Remembers the loading processes (and so the needed resources) to allow for discovery of the loading progress.
 		/// </summary>
-		protected List<Resources.LoadingProcess> mLoadingProcesses;
+		protected List<LoadingProcess> mLoadingProcesses;
 		#endregion
 		
 		#region Properties
@@ -340,7 +340,7 @@ namespace ClosedCAVE.Logic
 		public GameLoadingProcess(IGameLogic pGameLogic) : base(pGameLogic, GameState.GameLoading)
 		{
 			// Create loading processes list.
-			mLoadingProcesses = new List<Resources.LoadingProcess>(10);
+			mLoadingProcesses = new List<LoadingProcess>(10);
 		}
 		#endregion
 		
@@ -352,7 +352,7 @@ namespace ClosedCAVE.Logic
 			// Register for process events.
 			GameEngine.Instance.RegisterEventListener(Process.ProcessEvents.PROCESS_FINISHED, OnProcessFinished);
 			// Attach the loading processes to the process manager.
-			foreach(Resources.LoadingProcess loadingProcess in mLoadingProcesses)
+			foreach(LoadingProcess loadingProcess in mLoadingProcesses)
 			{
 				GameLogic.ProcessManager.AttachProcess(loadingProcess);
 			}
@@ -365,7 +365,7 @@ namespace ClosedCAVE.Logic
 			GameEngine.Instance.RemoveEventListener(Process.ProcessEvents.PROCESS_FINISHED, OnProcessFinished);
 		}
 		
-		public void Preload(Resources.LoadingProcess pProcess)
+		public void Preload(LoadingProcess pProcess)
 		{
 			// Append the process to the list.
 			mLoadingProcesses.Add(pProcess);
@@ -382,7 +382,7 @@ namespace ClosedCAVE.Logic
 			if(mLoadingProcesses.Count == 0)
 			{
 				// Notify everyone that we finished preloading the resources.
-				GameEngine.Instance.QueueEvent(Events.SystemEvents.FINISHED_PRELOADING_RESOURCES);
+				GameEngine.Instance.QueueEvent(Events.SystemEvents.FINISHED_PRELOADING_RESOURCES, null);
 				// Set the progress to 100%.
 				Progress = 1f;
 				// Check whether the game logic has not already created the next process yet.
@@ -399,7 +399,7 @@ namespace ClosedCAVE.Logic
 				Progress = 0f;
 				for(int i = 0; i < mLoadingProcesses.Count; i++)
 				{
-					Resources.LoadingProcess loadingProcess = mLoadingProcesses[i];
+					LoadingProcess loadingProcess = mLoadingProcesses[i];
 					Progress += loadingProcess.Progress;
 				}
 			
@@ -414,10 +414,10 @@ namespace ClosedCAVE.Logic
 		protected void OnProcessFinished(int pEventType, object pEventData)
 		{
 			// Check whether this is a loading process.
-			if(pEventData is Resources.LoadingProcess)
+			if(pEventData is LoadingProcess)
 			{
 				// Remove this loading process, since it has finished .
-				mLoadingProcesses.Remove((Resources.LoadingProcess)pEventData);
+				mLoadingProcesses.Remove((LoadingProcess)pEventData);
  			}
 		}
 		#endregion

@@ -14,8 +14,7 @@ namespace ClosedCAVE.Resources
         bool mIsInitialized = false;
         string mResourceID = null;
         /// <summary>
-        /// Never set from the CAB entry, so Size stays 0 and the cache always counts these
-        /// resources as 0 bytes.
+        /// Set from the CAB entry's length in Init; the cache counts resources by it.
         /// </summary>
         int mSizeBytes = 0;
         ResourceType mResourceType = null;
@@ -47,6 +46,7 @@ namespace ClosedCAVE.Resources
             }
 
             mResourceType = ResourceType.FromFilename(pCabEntry.Name);
+            mSizeBytes = (int)pCabEntry.Length;
             mIsLoaded = false;
             mData = null;
             // The entry stream is opened here, not in LoadData, so each initialised resource holds

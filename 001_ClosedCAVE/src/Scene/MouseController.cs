@@ -217,7 +217,7 @@ namespace ClosedCAVE.Scene
             foreach (Scene vScene in mScenes)
             {
                 if (vScene.Enabled)
-                    vScene.OnMouseMoved(ToGraphicsX(pWindowX), ToGraphicsY(pWindowY), pWindowX, pWindowY);
+                    vScene.OnMouseMoved(ToGraphicsX(pWindowX), ToGraphicsY(pWindowY), pDeltaX, pDeltaY);
             }
         
         }

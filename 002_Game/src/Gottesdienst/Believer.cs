@@ -1,5 +1,5 @@
 using ClosedCAVE.Events;
-using ClosedCAVE.GameEngine;
+using static ClosedCAVE.GameEngine;
 using ClosedCAVE.GameObject;
 using System;
 using System.Collections.Generic;

@@ -1,5 +1,5 @@
 using System;
-using ClosedCAVE.GameEngine;
+using static ClosedCAVE.GameEngine;
 using ClosedCAVE.Events;
 
 namespace Game.Gottesdienst

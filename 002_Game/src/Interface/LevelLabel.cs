@@ -4,7 +4,7 @@ using System;
 using System.Drawing;
 using System.Linq;
 using ClosedCAVE.Events;
-using ClosedCAVE.GameEngine;
+using static ClosedCAVE.GameEngine;
 using ClosedCAVE.GameObject;
 using ClosedCAVE.Graphic.Fonts;
 using ClosedCAVE.Input;
@@ -59,11 +59,11 @@ namespace Game.Interface
             // and ENTER either repeats the level or advances.
             if (mLevel.CurrentTime <= 0)
             {
-                if ((mLevel.Lost || mLevel.Score < mLevel.Bronze) && lKeyCode == KeyCode.ESCAPE)
+                if ((mLevel.Lost || mLevel.Score < mLevel.Bronze) && lKeyCode == KeyCode.Escape)
                 {
                     EventManager.TriggerEvent(ClosedCAVE.Events.SystemEvents.CHANGE_GAME_STATE.EventType, "MainMenu");
                 }
-                else if (lKeyCode == KeyCode.ENTER)
+                else if (lKeyCode == KeyCode.Enter)
                 {
                     if (mLevel.Lost || mLevel.Score < mLevel.Bronze)
                         EventManager.TriggerEvent(ClosedCAVE.Events.SystemEvents.CHANGE_GAME_STATE.EventType, "RepeatLevel");

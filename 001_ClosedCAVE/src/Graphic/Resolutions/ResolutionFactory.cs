@@ -1,4 +1,3 @@
-using ClosedCAVE.Helper.Opts;
 
 
 namespace ClosedCAVE.Graphic.Resolutions {

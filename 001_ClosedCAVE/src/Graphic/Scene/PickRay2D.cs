@@ -3,7 +3,6 @@ using OpenTK.Graphics;
 using OpenTK.Graphics.OpenGL;
 using ClosedCAVE.Helper.Math;
 using ClosedCAVE.Helper.Logging;
-using ClosedCAVE.Rendering.Core;
 
 namespace ClosedCAVE.Graphic.Scene
 {

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using ClosedCAVE.Components;
-using ClosedCAVE.Rendering.Core;
 
 namespace ClosedCAVE.Graphic.Scene
 {

@@ -12,10 +12,14 @@ namespace ClosedCAVE.Graphic.Scene {
         Alpha = 2,
         Last = 3,
         Select = 4,
-        NotRendered = 5,
         /// <summary>
-        /// Count is one past the last pass, 6 in all.
+        /// Hud and the passes after it are neither picked nor drawn by the scene's RootNode.
         /// </summary>
-        Count = 6
+        Hud = 5,
+        NotRendered = 6,
+        /// <summary>
+        /// Count is one past the last pass, 7 in all.
+        /// </summary>
+        Count = 7
     }
 }

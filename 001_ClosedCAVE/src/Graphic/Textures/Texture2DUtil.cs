@@ -58,7 +58,7 @@ namespace ClosedCAVE.Graphic.Textures {
             // Create new Bitmap
             Bitmap pBitmap = new Bitmap(pWidth, (int)(pHeight * 1.25f));
             // DrawString is a method of Graphics, so that Graphics G are needed
-            using (Graphics g = Graphics.FromImage(pBitmap)) {
+            using (System.Drawing.Graphics g = System.Drawing.Graphics.FromImage(pBitmap)) {
                 // Background color
                 g.Clear(System.Drawing.Color.Transparent);
 

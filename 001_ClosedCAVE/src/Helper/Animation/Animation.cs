@@ -50,7 +50,7 @@ namespace ClosedCAVE.Helper.Animation
 			StartTimeMs = 0;
 			Repeat = false;
 		}
-		public void Start(int pDurationMs, long pStartTimeMs, bool pReapeat = false)
+		public void Start(int pDurationMs, long pStartTimeMs = 0, bool pReapeat = false)
 		{
 			Reset();
 			DurationMs = pDurationMs;

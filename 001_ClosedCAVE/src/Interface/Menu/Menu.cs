@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using ClosedCAVE.Input;
-using ClosedCAVE.StateMachines;
 using ClosedCAVE.Graphic.Fonts;
 using ClosedCAVE.Events;
 using System.Drawing;

@@ -3,7 +3,6 @@ using OpenTK;
 using OpenTK.Input;
 using OpenTK.Graphics.OpenGL;
 using ClosedCAVE.Helper.Math;
-using ClosedCAVE.Screen;
 using ClosedCAVE.Process;
 
 namespace ClosedCAVE.Scene.Camera

@@ -1,6 +1,5 @@
 using ClosedCAVE.Helper.Logging;
 using ClosedCAVE.Input;
-using ClosedCAVE.Input.Keyboard;
 using ClosedCAVE.Helper.Math;
 using ClosedCAVE.Process;
 using OpenTK.Input;

@@ -5,10 +5,10 @@ namespace Tao.FreeType {
     /// A box given by its minimum and maximum x and y.
     /// </summary>
     public struct FT_BBox {
-        public int xMin;
-        public int yMin;
-        public int xMax;
-        public int yMax;
+        public long xMin;
+        public long yMin;
+        public long xMax;
+        public long yMax;
     }
 
     /// <summary>
@@ -31,9 +31,9 @@ namespace Tao.FreeType {
     public struct FT_Bitmap_Size {
         public short height;
         public short width;
-        public int size;
-        public int x_ppem;
-        public int y_ppem;
+        public long size;
+        public long x_ppem;
+        public long y_ppem;
     }
 
     public struct FT_CharMapRec {

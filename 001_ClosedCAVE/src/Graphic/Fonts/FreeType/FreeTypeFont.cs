@@ -23,7 +23,7 @@ namespace ClosedCAVE.Graphic.Fonts.FreeType
             // mFaceRec is a managed snapshot of the face record; pointer fields like glyph still
             // reference native memory that stays valid until Dispose.
             mFaceRec = FreeTypeLib.NewMemoryFace(pFontData, out mFacePtr);
-            mNumGlyphs = mFaceRec.num_glyphs;
+            mNumGlyphs = (int)mFaceRec.num_glyphs;
         }
 
         /// <summary>

@@ -1,0 +1,107 @@
+using System;
+using System.Collections.Concurrent;
+using System.Diagnostics;
+using System.Threading;
+using ClosedCAVE;
+using OpenTK;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace Tests
+{
+    /// <summary>
+    /// Runs all engine work on one thread, the one that owns the window's GL context, and drives
+    /// the engine's loop by hand: Step calls the update and render handlers that GameWindow.Run
+    /// would call.
+    /// </summary>
+    public class EngineThread : IDisposable
+    {
+        private readonly BlockingCollection<Action> mWork = new BlockingCollection<Action>();
+        private readonly Thread mThread;
+
+        public EngineThread()
+        {
+            mThread = new Thread(() => { foreach (Action work in mWork.GetConsumingEnumerable()) work(); });
+            mThread.IsBackground = true;
+            mThread.Start();
+        }
+
+        public void Run(Action pWork)
+        {
+            Exception error = null;
+            using (var done = new ManualResetEventSlim())
+            {
+                mWork.Add(() => { try { pWork(); } catch (Exception e) { error = e; } done.Set(); });
+                done.Wait();
+            }
+            if (error != null)
+                throw new Exception("on the engine thread: " + error.Message, error);
+        }
+
+        public T Run<T>(Func<T> pWork)
+        {
+            T result = default(T);
+            Run(() => { result = pWork(); });
+            return result;
+        }
+
+        /// <summary>Initialises the engine as Program.Main does, closing an earlier window.</summary>
+        public void StartGame()
+        {
+            Run(() =>
+            {
+                if (GameEngine.Instance.Window != null)
+                    GameEngine.Instance.Window.Dispose();
+                GameEngine.Instance.Init(new Game.StateManager(), new Game.Settings(), "Gottesdienst-Simulator MMXIV");
+                GameEngine.Instance.Window.Visible = true;
+            });
+        }
+
+        /// <summary>Runs frames of pFrameMs each for pTotalMs, handling the window's events.</summary>
+        public void Step(int pTotalMs, int pFrameMs = 20)
+        {
+            Run(() =>
+            {
+                for (int t = 0; t < pTotalMs; t += pFrameMs)
+                {
+                    GameEngine.Instance.Window.ProcessEvents();
+                    GameEngine.Instance.OnUpdateFrame(null, new FrameEventArgs(pFrameMs / 1000.0));
+                    GameEngine.Instance.OnRenderFrame(null, new FrameEventArgs(pFrameMs / 1000.0));
+                }
+            });
+        }
+
+        /// <summary>
+        /// Presses keys the way a user does, through the X server (xdotool), with the pointer over
+        /// the window, then lets the window handle them.
+        /// </summary>
+        public void Press(params string[] pKeys)
+        {
+            foreach (string key in pKeys)
+            {
+                Run(() => GameEngine.Instance.Window.ProcessEvents());
+                Xdotool("mousemove --sync 512 384");
+                Xdotool("key " + key);
+                Thread.Sleep(100);
+                Step(40);
+            }
+        }
+
+        private static void Xdotool(string pArguments)
+        {
+            using (Process process = Process.Start(new ProcessStartInfo("xdotool", pArguments) { UseShellExecute = false }))
+                process.WaitForExit();
+        }
+
+        public void Dispose()
+        {
+            mWork.CompleteAdding();
+        }
+    }
+
+    [CollectionDefinition("Engine")]
+    public class EngineCollection : ICollectionFixture<EngineThread>
+    {
+    }
+}

@@ -122,8 +122,9 @@ namespace ClosedCAVE.Configuration
   public class PropertyParser
   {
     /// <summary>
-    /// Converts a text value to pType. Returns null for a null value, an unknown WindowState name,
-    /// or a type it does not handle. Parse failures throw FormatException or OverflowException.
+    /// Converts a text value to pType. Returns null for a null value or a type it does not handle.
+    /// Parse failures, an unknown WindowState name among them, throw FormatException or
+    /// OverflowException.
     /// </summary>
     public Object Parse(String pValue, Type pType)
     {
@@ -137,7 +138,7 @@ namespace ClosedCAVE.Configuration
 
       if (pType == typeof(WindowState))
       {
-        // Matching is exact and case-sensitive; "normal" returns null.
+        // Matching is exact and case-sensitive; "normal" throws FormatException.
         switch (pValue)
         {
           case "Normal":
@@ -149,9 +150,7 @@ namespace ClosedCAVE.Configuration
           case "Minimized":
             return WindowState.Minimized;
         }
-        // A null result for this enum is passed on to PropertyInfo.SetValue, which cannot store
-        // null in an enum property.
-        return null;
+        throw new FormatException("Unknown WindowState: " + pValue);
       }
 
       switch (Type.GetTypeCode(pType))
@@ -330,10 +329,9 @@ namespace ClosedCAVE.Configuration
         }
         catch (OverflowException e)
         {
-          // The format string has a {3} placeholder but only three arguments are passed.
           Log.w(TAG,
             "Could not parse properties '{0}' value '{1}' to type '{2}', the value exceeds the allowed range: {3}", pName,
-            pValue, propertyType);
+            pValue, propertyType, e.Message);
           Log.v(TAG, e.ToString());
           return;
         }

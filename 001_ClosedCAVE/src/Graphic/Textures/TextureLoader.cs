@@ -4,6 +4,7 @@ using System.Drawing;
 using System.Linq;
 using ClosedCAVE.Resources;
 using ClosedCAVE.Helper.Logging;
+using OpenTK.Graphics.OpenGL;
 
 namespace ClosedCAVE.Graphic.Textures {
     /// <summary>
@@ -55,7 +56,11 @@ namespace ClosedCAVE.Graphic.Textures {
         }
 
         public void UnloadTexture(int pTextureID) {
-            throw new NotImplementedException("UnloadTexture");
+            TextureData texData = mTextureRegistry.Values.FirstOrDefault(t => t.GLTextureID == pTextureID);
+            if (texData != null) {
+                GL.DeleteTexture(pTextureID);
+                mTextureRegistry.Remove(texData.ResourceID);
+            }
         }
 
         /// <summary>

@@ -10,8 +10,8 @@ namespace ClosedCAVE.Networking
         }
 
         /// <summary>
-        /// Always reports success; a failed connection throws from the client constructor instead
-        /// of returning false.
+        /// Always reports success; a failed connection or a port that cannot be bound throws from
+        /// the client or server constructor instead of returning false.
         /// </summary>
         public bool Start(string ip, bool isServer = false)
         {

@@ -32,6 +32,7 @@ namespace ClosedCAVE.Networking
             client.Connect(IPAddress.Parse(ipv4), port);
             // Start receiving messages in the background.
             thread = new Thread(new ThreadStart(Service));
+            thread.IsBackground = true;
             thread.Start();
         }
 
@@ -46,11 +47,15 @@ namespace ClosedCAVE.Networking
             while (ThreadIsRunning)
             {
                 // Wait until data arrives.
-                while (!networkStream.DataAvailable)
+                while (ThreadIsRunning && !client.Client.Poll(0, SelectMode.SelectRead))
                 {
-                    // Polls instead of blocking so the loop notices the running flag; ReadByte
-                    // returns -1 only when the stream has ended.
+                    // Polls instead of blocking so the loop notices the running flag; Poll also
+                    // reports a closed connection, for which ReadByte returns -1.
                     Thread.Sleep(10);
+                }
+                if (!ThreadIsRunning)
+                {
+                    break;
                 }
                 // Each message is prefixed by its length in a single byte.
                 int length = networkStream.ReadByte();

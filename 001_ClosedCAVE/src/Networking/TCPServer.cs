@@ -44,12 +44,10 @@ namespace ClosedCAVE.Networking
             // The listener is static, so constructing a second server replaces the one the running
             // service thread accepts on.
             listener = new TcpListener(localEndPoint);
-            try
-            {
-                listener.Start();
-            }
-            catch (SocketException ex) { System.Console.Out.WriteLine(ex.ErrorCode); }
+            // A port that cannot be bound throws to the caller, before the service thread starts.
+            listener.Start();
             thread = new Thread(Service);
+            thread.IsBackground = true;
             thread.Start();
         }
 
@@ -62,9 +60,11 @@ namespace ClosedCAVE.Networking
             while (ThreadIsRunning)
             {
                 // Polls every 10 ms rather than blocking in ReadByte, so clearing ThreadIsRunning
-                // is only noticed after the next message arrives.
-                while (!networkStream.DataAvailable)
+                // is noticed; Poll also reports a closed connection, which ReadByte sees as -1.
+                while (ThreadIsRunning && !soc.Poll(0, SelectMode.SelectRead))
                     Thread.Sleep(10);
+                if (!ThreadIsRunning)
+                    break;
                 int len = networkStream.ReadByte();
                 // ReadByte returns -1 when the peer has closed the stream, which ends the service
                 // loop.
@@ -97,6 +97,7 @@ namespace ClosedCAVE.Networking
             }
             networkStream.Close();
             soc.Close();
+            listener.Stop();
         }
 
         public bool IsRunning()
@@ -130,8 +131,7 @@ namespace ClosedCAVE.Networking
         }
 
         /// <summary>
-        /// Only sets the flag; the thread exits after its next received frame or when the stream
-        /// closes.
+        /// Only sets the flag; the thread notices it within 10 ms, closes the connection and exits.
         /// </summary>
         public void DisposeThread()
         {

@@ -19,8 +19,8 @@ namespace ClosedCAVE.Helper {
         /// </summary>
         static private List<int> mPrimes = new List<int>();
         /// <summary>
-        /// Index i is true while i is still a prime candidate. Indices 0 and 1 start true, so
-        /// updatePrimes(0) adds 0 and 1 to mPrimes.
+        /// Index i is true while i is still a prime candidate. Indices 0 and 1 start false, as
+        /// they are no primes.
         /// </summary>
         static private List<bool> mPrimeStateList = new List<bool>();
 
@@ -30,8 +30,8 @@ namespace ClosedCAVE.Helper {
         public static void Init() {
             mPrimeStateList.Clear();
             mPrimes.Clear();
-            mPrimeStateList.Add(true);
-            mPrimeStateList.Add(true);
+            mPrimeStateList.Add(false);
+            mPrimeStateList.Add(false);
             updatePrimes(0);
         }
 
@@ -41,8 +41,7 @@ namespace ClosedCAVE.Helper {
         /// <param name="n">Number to test.</param>
         /// <returns>True if the number is prime.</returns>
         public static bool isPrime(int n) {
-            // Grows the sieve up to n first. isPrime(1) and isPrime(0) return true, because 0 and
-            // 1 are in the list.
+            // Grows the sieve up to n first.
             HigherBound = n;
             return (mPrimes.IndexOf(n) != -1);
         }
@@ -69,8 +68,6 @@ namespace ClosedCAVE.Helper {
         /// <param name="n">Lower bound for primes.</param>
         /// <returns>Lowest prime greater-equal-than n</returns>
         public static int getLowestPrimeGreaterEqualThan(int n) {
-            // Searching from index 0 can return 0 or 1, since those are in the list. For n = 1 the
-            // result is 0.
             if (n > 0) {
                 int i = 0;
                 while (i < mPrimes.Count) {

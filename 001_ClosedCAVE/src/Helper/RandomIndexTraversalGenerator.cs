@@ -71,16 +71,17 @@ namespace ClosedCAVE.Helper {
             // below.
             if (pElementCount > 0 && pElementCount < 1626) {//2^31/(1626^3) > 2^31/(int.Max/4)
                 mElementCount = pElementCount;
+                // Taking the prime at or above e leaves no more than prime - e indices that Next
+                // has to pass over.
+                mPrim = PrimeNumberList.getLowestPrimeGreaterEqualThan(mElementCount);
                 RandomGenerator rg = new RandomGenerator();
                 // The seed is only the millisecond part of the clock, so there are just 1000
                 // possible sequences.
                 rg.Init(DateTime.UtcNow.Millisecond);
+                // A skip that is a multiple of the prime would keep returning the same index.
                 do {
                     mSkip = rg.Next(mElementCount) * (mElementCount * mElementCount) + rg.Next(mElementCount) * mElementCount + rg.Next(mElementCount);
-                } while (mSkip < 0);
-                // Taking the prime at or above e leaves no more than prime - e indices that Next
-                // has to pass over.
-                mPrim = PrimeNumberList.getLowestPrimeGreaterEqualThan(mElementCount);
+                } while (mSkip < 0 || (mElementCount > 1 && mSkip % mPrim == 0));
                 // The first index is drawn here during Init, so the first external Next call
                 // returns the second index.
                 Next();
@@ -102,9 +103,8 @@ namespace ClosedCAVE.Helper {
         public int Next() {
 
             do {
-                // Adds the skip modulo the prime. This cycles through all residues unless skip is
-                // a multiple of the prime, for example a skip of 0, which keeps returning the same
-                // index.
+                // Adds the skip modulo the prime. This cycles through all residues, as skip is no
+                // multiple of the prime.
                 mCurrentIndex += mSkip;
                 // Values of e and above are skipped, so every value returned lies in [0, e).
                 mCurrentIndex %= mPrim;

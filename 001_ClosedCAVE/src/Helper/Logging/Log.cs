@@ -5,8 +5,8 @@ using System.IO;
 namespace ClosedCAVE.Helper.Logging {
 
     /// <summary>
-    /// Each instance writes through Write, and the static helpers forward to one shared "DEBUG"
-    /// logger. Debug messages are also queued for log.txt.
+    /// Each instance writes through Write, and the static helpers forward the caller's tag to one
+    /// shared logger. Debug messages are also queued for log.txt.
     /// </summary>
     public abstract class Log : ILog {
         
@@ -33,7 +33,7 @@ namespace ClosedCAVE.Helper.Logging {
         /// <summary>
         /// Creating this logger runs the Log constructor, which empties log.txt.
         /// </summary>
-        private static readonly ILog sLog = LogFactory.GetLogger("DEBUG");
+        private static readonly Log sLog = (Log)LogFactory.GetLogger("DEBUG");
         
         private LogLevel mLevel;
 
@@ -90,29 +90,31 @@ namespace ClosedCAVE.Helper.Logging {
             }
         }
 
-        public static void v(String pTag, String pFormat, params object[] pArgs) {
-            sLog.v(pFormat, pArgs);
+        private void Print(LogLevel pLevel, String pTag, String pFormat, object[] pArgs) {
+            if (mLevel <= pLevel) {
+                Write(pLevel, pTag, pFormat, pArgs);
+            }
         }
 
-        /// <summary>
-        /// sLog.d already queues the message, so each static debug call enqueues it twice. The tag
-        /// argument is ignored by all the static overloads.
-        /// </summary>
+        public static void v(String pTag, String pFormat, params object[] pArgs) {
+            sLog.Print(LogLevel.Verbose, pTag, pFormat, pArgs);
+        }
+
         public static void d(String pTag, String pFormat, params object[] pArgs) {
-            sLog.d(pFormat, pArgs);
+            sLog.Print(LogLevel.Debug, pTag, pFormat, pArgs);
             AddToQueue(String.Format(pFormat, pArgs));
         }
 
         public static void w(String pTag, String pFormat, params object[] pArgs) {
-            sLog.w(pFormat, pArgs);
+            sLog.Print(LogLevel.Warn, pTag, pFormat, pArgs);
         }
 
         public static void e(String pTag, String pFormat, params object[] pArgs) {
-            sLog.e(pFormat, pArgs);
+            sLog.Print(LogLevel.Error, pTag, pFormat, pArgs);
         }
 
         public static void f(String pTag, String pFormat, params object[] pArgs) {
-            sLog.f(pFormat, pArgs);
+            sLog.Print(LogLevel.Fatal, pTag, pFormat, pArgs);
         }
 
         public static String Tag(Type pType) {

@@ -30,11 +30,10 @@ namespace ClosedCAVE.Helper.Logging {
             } else {
                 msg = "null";
             }
-            if (pTag == null) {
+            if (String.IsNullOrEmpty(pTag)) {
                 pTag = mLogTag;
             }
-            // Prints mLogTag, so the pTag substitution above has no effect on the output.
-            mOut.WriteLine(mLogFormat, pLevel.GetLabel(), mLogTag, msg);
+            mOut.WriteLine(mLogFormat, pLevel.GetLabel(), pTag, msg);
         }
     }
 

@@ -46,19 +46,23 @@ namespace Tests
             return result;
         }
 
-        /// <summary>Initialises the engine as Program.Main does, closing an earlier window.</summary>
+        /// <summary>Initialises the engine as Program.Main does, hiding an earlier window.</summary>
         public void StartGame()
         {
             Run(() =>
             {
-                if (GameEngine.Instance.Window != null)
-                    GameEngine.Instance.Window.Dispose();
+                // Hidden, not disposed: Mesa still asks the X server about the old drawable.
+                if (GameEngine.Instance.Window != null && GameEngine.Instance.Window.Exists)
+                    GameEngine.Instance.Window.Visible = false;
                 GameEngine.Instance.Init(new Game.StateManager(), new Game.Settings(), "Gottesdienst-Simulator MMXIV");
                 GameEngine.Instance.Window.Visible = true;
             });
         }
 
-        /// <summary>Runs frames of pFrameMs each for pTotalMs, handling the window's events.</summary>
+        /// <summary>
+        /// Runs updates of pFrameMs each for pTotalMs, handling the window's events, and renders
+        /// the last frame while the window is open.
+        /// </summary>
         public void Step(int pTotalMs, int pFrameMs = 20)
         {
             Run(() =>
@@ -67,8 +71,10 @@ namespace Tests
                 {
                     GameEngine.Instance.Window.ProcessEvents();
                     GameEngine.Instance.OnUpdateFrame(null, new FrameEventArgs(pFrameMs / 1000.0));
-                    GameEngine.Instance.OnRenderFrame(null, new FrameEventArgs(pFrameMs / 1000.0));
                 }
+                // A closed window has no drawable left, as when Run's loop ends.
+                if (GameEngine.Instance.Window.Exists)
+                    GameEngine.Instance.OnRenderFrame(null, new FrameEventArgs(pFrameMs / 1000.0));
             });
         }
 
@@ -81,14 +87,14 @@ namespace Tests
             foreach (string key in pKeys)
             {
                 Run(() => GameEngine.Instance.Window.ProcessEvents());
-                Xdotool("mousemove --sync 512 384");
+                Xdotool("mousemove 512 384");
                 Xdotool("key " + key);
                 Thread.Sleep(100);
                 Step(40);
             }
         }
 
-        private static void Xdotool(string pArguments)
+        public static void Xdotool(string pArguments)
         {
             using (Process process = Process.Start(new ProcessStartInfo("xdotool", pArguments) { UseShellExecute = false }))
                 process.WaitForExit();

@@ -210,7 +210,8 @@ namespace Game.Interface
                 Graphics.DrawSprite("infoBox.png", 175, 175, 450, 240, lColor);
                 Writer.Write("Deine Predigt war " + lText, mTextFont, 190, 190);
                 Writer.Write("Score: " + mLevel.Score, mEndFont, 190, 225);
-                if(mLevel.Lost)
+                // The same test as OnKeyPressed: ENTER repeats a level lost or below bronze.
+                if(mLevel.Lost || mLevel.Score < mLevel.Bronze)
                     Writer.Write("[ESCAPE] Beenden\n[ENTER] Erneut predigen", mTextFont, 190, 320);
                 else
                     Writer.Write("[ESCAPE] Beenden\n[ENTER] Naechster Gottesdienst", mTextFont, 190, 320);

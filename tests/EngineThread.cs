@@ -60,6 +60,23 @@ namespace Tests
         }
 
         /// <summary>
+        /// Initialises the engine with the example's game logic as the example's Program does, and
+        /// starts the logic as GameEngine.Start does before it runs the window.
+        /// </summary>
+        public void StartExample()
+        {
+            Run(() =>
+            {
+                if (GameEngine.Instance.Window != null && GameEngine.Instance.Window.Exists)
+                    GameEngine.Instance.Window.Visible = false;
+                GameEngine.Instance.Init(new GameStateManager(), new ClosedCAVE.Configuration.DefaultGameSettings(),
+                    "ClosedCAVE Example", new Example.ExampleLogic());
+                GameEngine.Instance.Window.Visible = true;
+                GameEngine.Instance.GameLogic.OnStart();
+            });
+        }
+
+        /// <summary>
         /// Runs updates of pFrameMs each for pTotalMs, handling the window's events, and renders
         /// the last frame while the window is open.
         /// </summary>

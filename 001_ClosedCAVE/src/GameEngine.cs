@@ -110,7 +110,8 @@ namespace ClosedCAVE
         /// Initializes the game engine with the given game state manager and settings.
         /// </summary>
         /// <param name="pSettings">Settings of the game</param>
-        public void Init(GameStateManager pGameStateMgr, IGameSettings pSettings, string pGameName = "ClosedCAVE Game")
+        /// <param name="pGameLogic">The game's logic plug-in, or null for a game run by scenes alone</param>
+        public void Init(GameStateManager pGameStateMgr, IGameSettings pSettings, string pGameName = "ClosedCAVE Game", IGameLogic pGameLogic = null)
         {
             // Reset on every Init so a re-initialised engine starts its elapsed time at zero.
             mTimeElapsedMs = 0;
@@ -141,6 +142,7 @@ namespace ClosedCAVE
             // The state manager is initialised before the writer, resources, window and scene
             // manager exist, so its OnInit cannot use them through the static accessors.
             mGameStateMgr.OnInit();
+            mGameLogic = pGameLogic;
 
 #region init writer
             // Sized from the graphics resolution, not the window size; the two can differ.
@@ -205,6 +207,15 @@ namespace ClosedCAVE
             mSceneManager.OnInit();
 #endregion
 
+#region Init game logic
+            // Last, so the logic's Init finds the window, resources and scene manager.
+            if (mGameLogic != null)
+            {
+                TriggerEvent(SystemEvents.GAME_LOGIC_INITIALIZING, null);
+                mGameLogic.Init(mEventManager);
+                TriggerEvent(SystemEvents.GAME_LOGIC_INITIALIZED, null);
+            }
+#endregion
         }
      
         /// <summary>
@@ -215,6 +226,8 @@ namespace ClosedCAVE
             TriggerEvent(SystemEvents.GAME_STARTING, null);
 
             mRunning = true;
+            if (mGameLogic != null)
+                mGameLogic.OnStart();
 
             TriggerEvent(SystemEvents.GAME_STARTED, null);
             // Blocks until the window closes; Unload then runs OnUnload before this call returns.
@@ -238,12 +251,22 @@ namespace ClosedCAVE
             mEventManager.ProcessEventQueue(Settings.EventProcessingMillis);
             TriggerEvent(SystemEvents.EVENT_QUEUE_PROCESSED, null);
 
+            // Writes the log lines queued since the last frame to log.txt.
+            Helper.Logging.Log.Update();
+
             // Scenes update before the game state manager, so state logic sees the scene state of
             // this frame.
             mSceneManager.OnUpdate(deltaTimeMs);
     
             // Call to game logic onUpdate
             mGameStateMgr.OnUpdate(deltaTimeMs);
+
+            if (mGameLogic != null)
+            {
+                TriggerEvent(SystemEvents.GAME_LOGIC_UPDATING, null);
+                mGameLogic.OnUpdate(deltaTimeMs, mTimeElapsedMs);
+                TriggerEvent(SystemEvents.GAME_LOGIC_UPDATED, null);
+            }
         }
 
         /// <summary>
@@ -252,6 +275,16 @@ namespace ClosedCAVE
         public void OnRenderFrame(Object pSender, FrameEventArgs pFrameEventArgs)
         {
             mSceneManager.OnRender();
+
+            if (mGameLogic != null)
+            {
+                TriggerEvent(SystemEvents.VIEW_RENDERING, null);
+                mGameLogic.Views.OnRender();
+                TriggerEvent(SystemEvents.VIEW_RENDERED, null);
+            }
+
+            // The one buffer swap of the frame, after the scenes and the views have drawn.
+            mGameWindow.SwapBuffers();
         }
 
         public void OnUnload(Object pSender, EventArgs pEventArgs)
@@ -260,6 +293,8 @@ namespace ClosedCAVE
 
             // Stop engine-loop
             mRunning = false;
+            if (mGameLogic != null)
+                mGameLogic.OnStop();
 
             TriggerEvent(SystemEvents.GAME_STOPPED, null);
         }

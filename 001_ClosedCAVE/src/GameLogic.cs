@@ -109,8 +109,8 @@ namespace ClosedCAVE
 			ProcessManager = ProcessManagerFactory.CreateProcessManager();
 
 
-			// Every logic starts in Initializing; State has no setter outside this class and its
-			// subclasses.
+			// Every logic starts in Initializing and follows each STATE_CHANGED; State has no setter
+			// outside this class and its subclasses.
 			State = GameState.Initializing;
 
 			LoadingProcess = new GameLoadingProcess(this);
@@ -153,15 +153,16 @@ namespace ClosedCAVE
 
 
 		/// <summary>
-		/// The pActorID argument is not passed on; the factory always receives 0, and the ID the
-		/// factory assigns is the register key.
+		/// With pActorID 0 the factory assigns the ID; the ID is the register key, and the actor is
+		/// added to Actors.
 		/// </summary>
 		public IActor CreateActor(string pName, int pActorID = 0)
 		{
-			IActor tActor = this.ActorFactory.CreateActor(pName, 0);
+			IActor tActor = this.ActorFactory.CreateActor(pName, pActorID);
 			// Dictionary.Add throws ArgumentException when an actor with the same ID is already
 			// registered. ActorFactory must be assigned by a subclass before this call.
 			mActorRegister.Add(tActor.ID, tActor);
+			AddActor(tActor);
 			return tActor;
 		}
 
@@ -178,9 +179,9 @@ namespace ClosedCAVE
 
 
 		/// <summary>
-		/// Only actors in the register are affected; the actor stays in the Actors list, and
-		/// ACTOR_DESTROYED is queued rather than triggered, so listeners see it only on the next
-		/// queue processing. The result is false whether or not the actor was removed.
+		/// Only actors in the register are affected; the actor leaves the Actors list with the next
+		/// update, and ACTOR_DESTROYED is queued rather than triggered, so listeners see it only on
+		/// the next queue processing. The result tells whether the actor was removed.
 		/// </summary>
 		public bool DestroyActor(int pActorID)
 		{
@@ -188,7 +189,11 @@ namespace ClosedCAVE
 			if (null != tActor)
 			{
 				if (mActorRegister.Remove(pActorID))
+				{
+					RemoveActor(tActor);
 					mEventManager.QueueEvent(GameLogicEvents.ACTOR_DESTROYED.EventType, tActor);
+					return true;
+				}
 			}
 			return false;
 		}
@@ -377,12 +382,13 @@ namespace ClosedCAVE
 		private void OnStateChangedDelegate(int pEventType, object pEventData)
 		{
 			GameStateEventData tEventData = (GameStateEventData)pEventData;
+			State = tEventData.NewState;
 			OnStateChanged(tEventData.OldState, tEventData.NewState);
 		}
 
 
 		/// <summary>
-		/// Hook for subclasses; the base class does nothing, and State is not updated here.
+		/// Hook for subclasses; State already holds pNewState.
 		/// </summary>
 		protected virtual void OnStateChanged(GameState pOldState, GameState pNewState)
 		{

@@ -37,6 +37,7 @@ namespace ClosedCAVE.Input
 			mKeyboard.KeyUp -= OnKeyUpDelegate;
 			
 			// Remove all pressed keys.
+			System.Array.Clear(mKeyStates, 0, mKeyStates.Length);
 			Reset();
 		}
 		

@@ -550,14 +550,19 @@ namespace ClosedCAVE.Logic
 		}
 		
 		/// <summary>
-		/// Stays in the startup state until a subclass assigns mHumanView; only then is startup
-		/// completed and the main menu chosen.
+		/// The first update creates the human view and takes it through its life cycle; the next
+		/// one completes startup and goes on to the game logic's resource loading.
 		/// </summary>
 		public override void OnUpdate(int pTimeDeltaMs, long pTimeElapsedMs)
 		{
 			// Check whether the HumanView hasn't been created yet.
 			if(mHumanView == null)
 			{
+				mHumanView = CreateHumanView();
+				mHumanView.OnCreate(GameLogic.Views.Items.Count);
+				GameLogic.AttachView(mHumanView, true);
+				mHumanView.OnInit();
+				mHumanView.OnPostInit();
 			}
 			// Check whether the human view has been loaded.
 			else
@@ -568,16 +573,16 @@ namespace ClosedCAVE.Logic
 				// We don't need this process anymore.
 				Dead = true;
 				
-				// Set the follower of this process to a new main menu process.
+				// Continue with the game logic's resource loading process.
 				if(Follower == null)
 				{
-					Follower = new MainMenuProcess(GameLogic);
+					Follower = GameLogic.ResourceLoadingProcess;
 				}
 			}
 		}
 		
 		/// <summary>
-		/// Dropping the view means a reused process waits for a new human view again.
+		/// Dropping the view means a reused process creates a new human view.
 		/// </summary>
 		public override void Reset()
 		{

@@ -107,9 +107,6 @@ namespace ClosedCAVE.Scene
                 if (scene.Enabled)
                     scene.OnRender();
             }
-
-            // swap buffers
-            GameEngine.Instance.Window.SwapBuffers();
         }
 
         public void RemoveScene(string pSceneName)

@@ -208,7 +208,7 @@ namespace ClosedCAVE.Views {
 		/// Renderhandler for the human view
 		/// </summary>
 		public override void OnRender() {
-			// While the view is hidden, nothing is cleared, drawn or swapped.
+			// While the view is hidden, nothing is cleared or drawn; GameEngine swaps the buffers.
 			if (Visible) {
 				// Clear the backbuffer and depth buffer
 				Graphics.BeforRenderFrame();
@@ -224,9 +224,6 @@ namespace ClosedCAVE.Views {
 						screenLayer.PostRender();
 					}
 				}
-
-				// Tell OpenGL to flip the double buffers (and display the scene)
-				GameEngine.Instance.Window.SwapBuffers();
 			}
 		}
 

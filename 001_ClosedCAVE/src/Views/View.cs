@@ -73,7 +73,7 @@ namespace ClosedCAVE.Views
                     "It seems that View.OnAttach was not called before.");
             }
 
-            // The listener is registered once per OnInit call; OnDetach does not unregister it.
+            // Registered once per OnInit call; OnDetach unregisters it.
             GameEngine.Instance.RegisterEventListener(GameStateEvents.STATE_CHANGED, OnStateChangedDelegate);
 
             mOnInitWasCalled = true;
@@ -111,8 +111,14 @@ namespace ClosedCAVE.Views
                     "It seems that View.OnAttach was not called before.");
             }
 
+            if (mOnInitWasCalled)
+            {
+                GameEngine.Instance.RemoveEventListener(GameStateEvents.STATE_CHANGED, OnStateChangedDelegate);
+            }
+
             // GameLogic and ID stay set, so Enable and Show now fail on the Initialized check
-            // until OnPostInit runs again.
+            // until OnInit and OnPostInit run again.
+            mOnInitWasCalled = false;
             Attached = false;
             Initialized = false;
         }

@@ -51,7 +51,7 @@ namespace ClosedCAVE.Graphic.Textures {
             // An update that finds the queue empty ends the process, so ids queued after this
             // point are never loaded.
             if (mLoadingQueue.Count == 0) {
-                Log.d(TAG, "Fonts have been loaded.");
+                Log.d(TAG, "Textures have been loaded.");
                 Dead = true;
                 return;
             }

@@ -27,6 +27,8 @@ namespace Tests
             mThread.Start();
         }
 
+        private static readonly string TestFolder = System.IO.Path.GetDirectoryName(typeof(EngineThread).Assembly.Location);
+
         public void Run(Action pWork)
         {
             Exception error = null;
@@ -46,7 +48,10 @@ namespace Tests
             return result;
         }
 
-        /// <summary>Initialises the engine as Program.Main does, hiding an earlier window.</summary>
+        /// <summary>
+        /// Initialises the engine as Program.Main does, in the folder with the game's resources,
+        /// hiding an earlier window.
+        /// </summary>
         public void StartGame()
         {
             Run(() =>
@@ -54,14 +59,16 @@ namespace Tests
                 // Hidden, not disposed: Mesa still asks the X server about the old drawable.
                 if (GameEngine.Instance.Window != null && GameEngine.Instance.Window.Exists)
                     GameEngine.Instance.Window.Visible = false;
+                Environment.CurrentDirectory = TestFolder;
                 GameEngine.Instance.Init(new Game.StateManager(), new Game.Settings(), "Gottesdienst-Simulator MMXIV");
                 GameEngine.Instance.Window.Visible = true;
             });
         }
 
         /// <summary>
-        /// Initialises the engine with the example's game logic as the example's Program does, and
-        /// starts the logic as GameEngine.Start does before it runs the window.
+        /// Initialises the engine with the example's game logic as the example's Program does, in a
+        /// folder with the example's resources, and starts the logic as GameEngine.Start does
+        /// before it runs the window.
         /// </summary>
         public void StartExample()
         {
@@ -69,6 +76,7 @@ namespace Tests
             {
                 if (GameEngine.Instance.Window != null && GameEngine.Instance.Window.Exists)
                     GameEngine.Instance.Window.Visible = false;
+                Environment.CurrentDirectory = System.IO.Path.Combine(TestFolder, "example");
                 GameEngine.Instance.Init(new GameStateManager(), new ClosedCAVE.Configuration.DefaultGameSettings(),
                     "ClosedCAVE Example", new Example.ExampleLogic());
                 GameEngine.Instance.Window.Visible = true;

@@ -31,8 +31,11 @@ namespace ClosedCAVE.Graphic
 			GL.AttachShader(mGLProgram, mGLShader);
 			GL.LinkProgram(mGLProgram);
 			
-			// This reads the shader log again, not the program's link log.
-			LogShaderInfo();
+			// Link errors are logged only, like compile errors.
+			String linkLog = GL.GetProgramInfoLog(mGLProgram);
+			if (linkLog != null && linkLog.Length > 0) {
+				Log.e (TAG, linkLog);
+			}
 		}
 	
 		protected void LogShaderInfo()

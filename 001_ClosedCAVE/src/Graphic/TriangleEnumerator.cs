@@ -96,12 +96,11 @@ namespace ClosedCAVE.Graphic
             }
         }
         /// <summary>
-        /// Only the index position is reset; the triangle counter and the per-mode start offset set
-        /// by Init are left unchanged.
+        /// Restarts at the per-mode start offset set by Init; the triangle counter is left unchanged.
         /// </summary>
         public void Reset()
         {
-            mIndicesIdx = 0;
+            Init(mIndices, mMode);
         }
         #region IEnumerator<int> Members
         object System.Collections.IEnumerator.Current

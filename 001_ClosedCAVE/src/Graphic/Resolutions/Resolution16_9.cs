@@ -3,16 +3,16 @@ using ClosedCAVE.Helper.Math;
 
 namespace ClosedCAVE.Graphic.Resolutions {
     /// <summary>
-    /// Layout for 16:9 screens; both position accessors throw NotImplementedException when called.
+    /// Layout for 16:9 screens; positions are kept by actor name in the base dictionary.
     /// </summary>
     public class Resolution16_9 : Resolution {
 
         public override Vector3F GetActorPosition(string name) {
-            throw new NotImplementedException();
+            return dic[name];
         }
 
         public override void SetActorPosition(string name, Vector3F pos) {
-            throw new NotImplementedException();
+            dic[name] = pos;
         }
     }
 }

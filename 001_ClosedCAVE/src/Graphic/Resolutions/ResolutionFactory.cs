@@ -21,14 +21,15 @@ namespace ClosedCAVE.Graphic.Resolutions {
         }
 
         /// <summary>
-        /// Has no setter, so this stays null for as long as no code inside the class assigns the
-        /// field.
+        /// Stays null until a layout is set.
         /// </summary>
         public IResolution Resolution {
             get {
                 return resolution;
             }
-            
+            set {
+                resolution = value;
+            }
         }
 
     }

@@ -1,6 +1,8 @@
 using System.Collections.Generic;
 using ClosedCAVE;
 using ClosedCAVE.Actors;
+using ClosedCAVE.Graphic;
+using ClosedCAVE.Graphic.Fonts;
 using ClosedCAVE.Graphic.Textures;
 using ClosedCAVE.Logic;
 using ClosedCAVE.Views;
@@ -22,12 +24,21 @@ namespace Example
         }
 
         /// <summary>
-        /// logo.png loads while the resources load, priest.png while the game loads.
+        /// logo.png and the UI's font load while the resources load, priest.png while the game
+        /// loads; the font becomes the fallback font once loaded.
         /// </summary>
         protected override void OnStartupCompleted()
         {
             GameLogic.ResourceLoadingProcess.Preload(CreateTextureLoadingProcess("logo.png"));
             GameLogic.RegisterForPreloading(CreateTextureLoadingProcess("priest.png"));
+
+            TextureFontLoader tLoader = mHumanView.Graphics.Fonts;
+            TextureFontLoadingProcess tFonts = new TextureFontLoadingProcess(5000, 1);
+            tFonts.Init(tLoader);
+            tFonts.LoadTextureFont(ExampleUI.FONT);
+            GameLogic.ResourceLoadingProcess.Preload(tFonts);
+            GameEngine.Instance.RegisterEventListener(GraphicEvents.TEXTURE_FONT_LOADED,
+                (t, d) => tLoader.SetFallbackFont(((TextureFont)d).FontID));
         }
 
         private TextureLoadingProcess CreateTextureLoadingProcess(string pResourceID)
@@ -40,7 +51,8 @@ namespace Example
     }
 
     /// <summary>
-    /// Game init: the world starts with one actor, "Player".
+    /// Game init: the world starts with one actor, "Player", read from player.xml, which shows in
+    /// the scene through its render component.
     /// </summary>
     public class ExampleGameInitProcess : GameInitProcess
     {
@@ -50,7 +62,9 @@ namespace Example
 
         protected override List<IActor> CreateInitialActors()
         {
-            return new List<IActor> { GameLogic.ActorFactory.CreateActor("Player") };
+            IActor tPlayer = GameLogic.ActorFactory.CreateActorFromXmlResource("player.xml");
+            tPlayer.AddComponent(new ExampleRenderComponent());
+            return new List<IActor> { tPlayer };
         }
 
         protected override void OnActorsCreated()

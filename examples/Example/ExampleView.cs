@@ -1,5 +1,7 @@
 using System.Drawing;
+using ClosedCAVE;
 using ClosedCAVE.Graphic;
+using ClosedCAVE.Graphic.Scene;
 using ClosedCAVE.Helper.Logging;
 using ClosedCAVE.Input;
 using ClosedCAVE.Logic;
@@ -9,8 +11,9 @@ using ClosedCAVE.Views;
 namespace Example
 {
     /// <summary>
-    /// The human view: its scene turns blue when the game runs, and every key swaps that colour.
-    /// Keys and the mouse reach it through its input controllers.
+    /// The human view: its scene turns blue when the game runs, and every key swaps that colour;
+    /// C switches the scene between its 2D and 3D camera. Once the game runs, its UI layer shows
+    /// the example's UI. Keys and the mouse reach it through its input controllers.
     /// </summary>
     public class ExampleView : HumanView
     {
@@ -33,6 +36,11 @@ namespace Example
             return ResourceFileFactory.CreateFromUri(Program.RESOURCES);
         }
 
+        protected override SceneLayer CreateSceneLayer()
+        {
+            return new ExampleSceneLayer(GameEngine.Instance.Settings.GraphicsWidth, GameEngine.Instance.Settings.GraphicsHeight);
+        }
+
         public override void OnInit()
         {
             base.OnInit();
@@ -45,6 +53,7 @@ namespace Example
             if (pNewState == GameState.GameRunning)
             {
                 Scene.BackgroundColor = Color.SteelBlue;
+                UI.SetUI(new ExampleUI(GameLogic));
             }
         }
 
@@ -52,6 +61,7 @@ namespace Example
         {
             LastKey = pKeyCode;
             Log.d(TAG, "key {0}", pKeyCode);
+            if (pKeyCode == KeyCode.C) ((ExampleSceneLayer)Scene).SwitchCamera();
             Scene.BackgroundColor = Scene.BackgroundColor == Color.SteelBlue ? Color.DarkOrange : Color.SteelBlue;
         }
     }

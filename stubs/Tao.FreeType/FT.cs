@@ -62,10 +62,10 @@ namespace Tao.FreeType
         public static extern int FT_Load_Glyph(IntPtr face, uint glyph_index, int load_flags);
 
         /// <summary>
-        /// The slot is passed by address; FreeType works on the record at that address.
+        /// slot is the face's glyph slot (FT_FaceRec.glyph); FreeType renders into the record there.
         /// </summary>
         [DllImport(FT_NATIVE_LIBRARY, CallingConvention = CallingConvention.Cdecl)]
-        public static extern int FT_Render_Glyph(ref FT_GlyphSlotRec slot, FT_Render_Mode render_mode);
+        public static extern int FT_Render_Glyph(IntPtr slot, FT_Render_Mode render_mode);
 
         /// <summary>
         /// FT_Error code => message, as listed in FreeType 2.12's fterrdef.h.

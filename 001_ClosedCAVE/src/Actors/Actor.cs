@@ -386,6 +386,8 @@ namespace ClosedCAVE.Actors
             IComponent vComponent = GetComponent(pCType);
             if (vComponent != null)
             {
+                // Unmapped at once; the list drops it with its next update.
+                mComponentMap.Remove(pCType);
                 mComponents.Remove(vComponent);
                 return true;
             }
@@ -436,16 +438,19 @@ namespace ClosedCAVE.Actors
 
         public virtual IActor Copy()
         {
-            // The copy keeps this actor's ID, so it Equals the original and shares its hash code.
-            // Children are not copied, and the copy gets no parent through OnAdd, so it cannot be
-            // initialized until it is added somewhere.
-            IActor vActor = new Actor();
-            vActor.OnCreate(this.GameLogic, this.ID, this.Name);
+            // The copy gets a new ID from the logic's factory. Copies of the children are added as
+            // the factory adds children, linked to the copy when its OnInit runs; the copy itself
+            // gets no parent through OnAdd, so it cannot be initialized until it is added somewhere.
+            IActor vActor = this.GameLogic.ActorFactory.CreateActor(this.Name);
             foreach (IComponent vComponent in mComponents)
             {
                 IComponent vComponentCopy = vComponent.Copy();
                 vComponentCopy.OnCreate(this.GameLogic);
                 vActor.AddComponent(vComponentCopy, true);
+            }
+            foreach (IActor vChild in mChildren)
+            {
+                vActor.AddChild(vChild.Copy());
             }
             return vActor;
         }

@@ -243,7 +243,7 @@ namespace ClosedCAVE.Actors
             return ++mLastActorID;
         }
 
-        protected IActor GetNewActor()
+        protected virtual IActor GetNewActor()
         {
             // Can be overwritten by subclasses for eg.
             // returning IGraphicalActor instances too.

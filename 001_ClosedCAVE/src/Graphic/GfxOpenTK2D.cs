@@ -57,7 +57,6 @@ namespace ClosedCAVE.Graphic
 
             GL.EnableClientState(ArrayCap.VertexArray);
             GL.EnableClientState(ArrayCap.TextureCoordArray);
-            GL.EnableClientState(ArrayCap.NormalArray);
         }
 
         public override void AfterRenderFrame()
@@ -142,8 +141,9 @@ namespace ClosedCAVE.Graphic
         }
 
         /// <summary>
-        /// Only non-space glyph widths count toward pMaxWidthPerLine. The index of the most recent
-        /// space is kept as the preferred break point, and 0 means no space has been seen yet.
+        /// Only non-space glyph widths count toward pMaxWidthPerLine, from the start of each line. The
+        /// index of the most recent space is kept as the preferred break point, and 0 means no space
+        /// has been seen yet in the line.
         /// </summary>
         public override void DrawText(string pMessage, Vector3F pPosition, string pFontId, int pMaxWidthPerLine)
         {
@@ -164,6 +164,11 @@ namespace ClosedCAVE.Graphic
                 {
                     lastSpace = i;
                 }
+                else if (pMessage[i] == '\n') // a line break of the text starts a new line
+                {
+                    lastSpace = 0;
+                    currLength = 0;
+                }
                 else // no space
                 {
                     currLength += tex.WidthPx;
@@ -175,12 +180,12 @@ namespace ClosedCAVE.Graphic
                 {
                     if (lastSpace == 0)
                     {
-                        pMessage.Insert(i, '\n' + "");
+                        pMessage = pMessage.Insert(i, '\n' + "");
                         currLength = 0;
                     }
-                    else // split string at last space
+                    else // split string at last space, which becomes the line break
                     {
-                        pMessage.Insert(lastSpace, '\n' + "");
+                        pMessage = pMessage.Remove(lastSpace, 1).Insert(lastSpace, '\n' + "");
                         i = lastSpace;
                         lastSpace = 0;
 
@@ -633,15 +638,11 @@ namespace ClosedCAVE.Graphic
         public override void DrawLine(Vector3F pStart, Vector3F pEnd, Color pColor)
         {
             GL.Disable(EnableCap.Texture2D);
-            // This colour is replaced by the per-vertex colours before the first vertex, so it
-            // does not affect the line.
             GL.Color4(pColor);
             GL.Begin(BeginMode.Lines);
 
-            GL.Color4(1.0f, 0.0f, 0.0f, 1.0f);
             GL.Vertex3(pStart.X, pStart.Y, pStart.Z);
 
-            GL.Color4(0.0f, 1.0f, 0.0f, 1.0f);
             GL.Vertex3(pEnd.X, pEnd.Y, pEnd.Z);
 
             GL.End();
@@ -673,10 +674,8 @@ namespace ClosedCAVE.Graphic
             GL.Color4(pColor);
             GL.Begin(BeginMode.Lines);
 
-            GL.Color4(1.0f, 0.0f, 0.0f, 1.0f);
             GL.Vertex3(pStartX, pStartY, defaultZ);
 
-            GL.Color4(0.0f, 1.0f, 0.0f, 1.0f);
             GL.Vertex3(pEndX, pEndY, defaultZ);
 
             GL.End();
@@ -705,10 +704,8 @@ namespace ClosedCAVE.Graphic
             GL.Color4(pColor);
             GL.Begin(BeginMode.Lines);
 
-            GL.Color4(1.0f, 0.0f, 0.0f, 1.0f);
             GL.Vertex3(pStartX, pStartY, pZ);
 
-            GL.Color4(0.0f, 1.0f, 0.0f, 1.0f);
             GL.Vertex3(pEndX, pEndY, pZ);
 
             GL.End();

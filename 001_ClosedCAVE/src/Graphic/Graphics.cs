@@ -12,7 +12,7 @@ namespace ClosedCAVE.Graphic
 	public abstract class Graphics : IGraphics
 	{
 		/// <summary>
-		/// Default Color, not white, until ResetColor is called.
+		/// Starts white: the constructor calls ResetColor.
 		/// </summary>
 		private Color mCurrentColor;
 		private TextureLoader mTextureLoader;
@@ -98,6 +98,7 @@ namespace ClosedCAVE.Graphic
 		{
 			this.Textures = new TextureLoader();
 			this.Fonts = new TextureFontLoader();
+			ResetColor();
 		}
 
 		/// <summary>

@@ -175,7 +175,8 @@ namespace ClosedCAVE.Graphic
 		public void PopMatrix()
 		{
 			// Reloads the restored top so GL matches the stack again.
-			Matrix4F top = mModelViewStack.Pop();
+			mModelViewStack.Pop();
+			Matrix4F top = mModelViewStack.Top;
 			GL.LoadMatrix (ref top.M11);
 		}
 		

@@ -80,7 +80,9 @@ namespace ClosedCAVE.Input
 		
 		/// <summary>
 		/// Moved compares against the position seen at the previous update, so it is true for
-		/// exactly one update after any movement, however many move events came in between.
+		/// exactly one update after any movement, however many move events came in between. Each
+		/// update hands the snapshot to the view's layers, as does each button event, so a press and
+		/// release between two updates still reach them.
 		/// </summary>
 		public override void OnUpdate(int pTimeDeltaMs, long pTimeElapsedMs)
 		{
@@ -95,6 +97,18 @@ namespace ClosedCAVE.Input
 			}
 			mLastWindowX = mMouseInputData.WindowX;
 			mLastWindowY = mMouseInputData.WindowY;
+			ProcessMouseInput();
+		}
+		
+		/// <summary>
+		/// The UI layer on top gets the input first, the scene layer when no UI element took it.
+		/// </summary>
+		private void ProcessMouseInput()
+		{
+			if (HumanView.UI.ProcessMouseInput(mMouseInputData) == null)
+			{
+				HumanView.Scene.ProcessMouseInput(mMouseInputData);
+			}
 		}
 		
 		private void OnButtonDownDelegate(object sender, MouseButtonEventArgs pEventArgs)
@@ -121,6 +135,7 @@ namespace ClosedCAVE.Input
 					mMouseInputData.MiddlePressed = true;
 					break;
 			}
+			ProcessMouseInput();
 		}
 		
 		private void OnButtonUpDelegate(object sender, MouseButtonEventArgs pEventArgs)
@@ -142,6 +157,7 @@ namespace ClosedCAVE.Input
 					mMouseInputData.MiddlePressed = false;
 					break;
 			}
+			ProcessMouseInput();
 		}
 		
 		private void OnMoveDelegate(object pSender, MouseMoveEventArgs pEventArgs)

@@ -11,6 +11,7 @@ namespace ClosedCAVE.Graphic.Fonts
 	{
 		private TextureFontLoader mTextureFontLoader;
 		private Queue<FontInfo> mLoadingQueue;
+		private int mLoadedCount;
 
 		/// <summary>
 		/// The time interval this process has time (in microseconds) to load fonts each update.
@@ -71,6 +72,9 @@ namespace ClosedCAVE.Graphic.Fonts
 				
 				_fontInfo = mLoadingQueue.Dequeue();
 				mTextureFontLoader.LoadTextureFont(_fontInfo);
+				// The share of the fonts queued so far that are loaded, e.g. 1 of 2 gives 0.5.
+				mLoadedCount++;
+				Progress = (float)mLoadedCount / (mLoadedCount + mLoadingQueue.Count);
 				// This passes true, so the font just registered is what gets returned.
 				TextureFont _textureFont = mTextureFontLoader.GetTextureFont(_fontInfo.FontID, true);
 				

@@ -37,10 +37,11 @@ namespace ClosedCAVE.Graphic.Scene
 
             mMoveAnimation = new Animation();
 
-            // These must be set before Resize, which builds the perspective projection from them.
-            ZNear = -100;
+            // These must be set before Resize, which builds the perspective projection from them;
+            // a frustum needs 0 < ZNear < ZFar. At distance ZNear the view spans the full size.
+            ZNear = 1000;
 
-            ZFar = 0;
+            ZFar = 10000;
             Resize(pFullWidth, pFullHeight);
 
             // LookAt builds the view from the mPosition field shadowing the base Position, using
@@ -53,8 +54,9 @@ namespace ClosedCAVE.Graphic.Scene
                                       view.M31, view.M32, view.M33, view.M34,
                                       view.M41, view.M42, view.M43, view.M44);
 
-            // The view and its general inverse are stored together.
-            SetToWorldTransform(viewAlt,  MatrixMath.Invert(viewAlt));
+            // The view maps world to camera, so it is the from-world transform; its general inverse
+            // is the to-world one.
+            SetToWorldTransform(MatrixMath.Invert(viewAlt), viewAlt);
         }
 
         /// <summary>
@@ -70,8 +72,8 @@ namespace ClosedCAVE.Graphic.Scene
             int halfWidth = FullWidth / 2;
             int halfHeight = FullHeight / 2;
 
-            // The perspective frustum uses the same half-size bounds and near/far values as the 2D
-            // camera.
+            // The perspective frustum uses the same half-size bounds as the 2D camera, at the near
+            // plane.
             Projection = MatrixFactory.CreatePerspectiveProjection(-halfWidth, halfWidth, -halfHeight, halfHeight, ZNear, ZFar);
         }
 
@@ -91,7 +93,7 @@ namespace ClosedCAVE.Graphic.Scene
                                       view.M31, view.M32, view.M33, view.M34,
                                       view.M41, view.M42, view.M43, view.M44);
 
-            SetToWorldTransform(viewAlt, MatrixMath.Invert(viewAlt));
+            SetToWorldTransform(MatrixMath.Invert(viewAlt), viewAlt);
         }
         public override PickRay CastRay(int pScreenLayerX, int pScreenLayerY, PickRay pRay = null)
         {
@@ -139,7 +141,7 @@ namespace ClosedCAVE.Graphic.Scene
                                       view.M21, view.M22, view.M23, view.M24,
                                       view.M31, view.M32, view.M33, view.M34,
                                       view.M41, view.M42, view.M43, view.M44);
-            SetToWorldTransform(viewAlt, MatrixMath.Invert(viewAlt));
+            SetToWorldTransform(MatrixMath.Invert(viewAlt), viewAlt);
         }
         public override void StopMovementAnimation()
         {
@@ -158,6 +160,7 @@ namespace ClosedCAVE.Graphic.Scene
 
                 var translation = MatrixFactory.CreateTranslation((Vector3F)Position);
                 var invTrans = MatrixMath.InvertTransformMatrix(translation);
+                SetToWorldTransform(translation, invTrans);
             }
         }
 

@@ -64,6 +64,8 @@ namespace ClosedCAVE.Graphic.Scene
 
         public void Reset()
         {
+            for (int i = 0; i < mCount; i++)
+                mIntersections[i].Reset();
             mCount = 0;
             mSorted = false;
             mNearest = null;
@@ -110,8 +112,8 @@ namespace ClosedCAVE.Graphic.Scene
 
         public void SortByDistance()
         {
-            // The whole list is sorted, including unused slots past Count, so stale slots can move
-            // in among recorded entries.
+            // The whole list is sorted; unused slots past Count are reset and sort after the
+            // recorded entries.
             mIntersections.Sort(CompareIntersectionsByDistance);
             mSorted = true;
         }

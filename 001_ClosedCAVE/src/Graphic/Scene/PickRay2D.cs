@@ -18,7 +18,9 @@ namespace ClosedCAVE.Graphic.Scene
 			// An origin w of 1 makes it a point, so the translation in the inverse matrix applies
 			// to it.
 			mOrigin = new Vector4F(0, 0, 1, 1);
-			mDirection = Vector4F.UnitZ;
+			// The ray looks into the screen (-Z) as the cameras do, so a nearer node (larger Z, drawn
+			// on top) gets the smaller distance.
+			mDirection = new Vector4F(0, 0, -1, 0);
 		}
 		
 		public override void Init(float pNormalizedX, float pNormalizedY)

@@ -36,13 +36,14 @@ namespace ClosedCAVE.Graphic.Scene
         {
             base.Init (pActorID);
 
+            // Create zeroes the buffer's texture id.
+            int textureID = TextureID;
             mVertexBuffer.Create();
             mVertexBuffer.BufferVertexData(Vertices, BufferUsageHint.StaticDraw);
             mVertexBuffer.BufferIndexData(Indices, Mode, BufferUsageHint.StaticDraw);
 
-            // Reassigns the buffer's current texture id to itself, so a texture set before Init is
-            // kept.
-            mVertexBuffer.TextureID = TextureID;
+            // A texture set before Init is kept.
+            mVertexBuffer.TextureID = textureID;
         }
 
         public override void Render(SceneLayer pScene)
@@ -52,11 +53,10 @@ namespace ClosedCAVE.Graphic.Scene
 
         public override bool Pick(SceneLayer pScene, PickRay pRayCast)
         {
-            var pick = base.Pick(pScene, pRayCast);
-
-            // Vertices are in local space, so the node's world matrix must be pushed before the
-            // ray test and popped after.
+            // Vertices and children are in local space, so the node's world matrix must be pushed
+            // before the ray test and popped after.
             pScene.PushAndSetMatrix(ref mToWorld);
+            var pick = base.Pick(pScene, pRayCast);
             if (pRayCast.Pick(pScene, Vertices, Indices, Mode, this, Owner.Actor.ID))
                 pick = true;
             pScene.PopMatrix();

@@ -49,10 +49,10 @@ namespace ClosedCAVE.Graphic.Scene
             // Start with lower left
             mVertices[0].Position.X = minX;
             mVertices[0].Position.Y = minY;
-            // Texture X follows height and Y follows width, so an image is mapped with its axes
-            // swapped.
+            // Texture X follows width; Y runs from 1 at the bottom to 0 at the top, because images
+            // are stored top row first (as in GfxOpenTK2D's sprites).
             mVertices[0].Texture.X = 0f;
-            mVertices[0].Texture.Y = 0f;
+            mVertices[0].Texture.Y = 1f;
             mVertices[0].Normal.X = 0f;
             mVertices[0].Normal.Y = 0f;
             mVertices[0].Normal.Z = -1f;
@@ -60,7 +60,7 @@ namespace ClosedCAVE.Graphic.Scene
             // Lower right
             mVertices[1].Position.X = halfWidth;
             mVertices[1].Position.Y = minY;
-            mVertices[1].Texture.X = 0f;
+            mVertices[1].Texture.X = 1f;
             mVertices[1].Texture.Y = 1f;
             mVertices[1].Normal.X = 0f;
             mVertices[1].Normal.Y = 0f;
@@ -69,7 +69,7 @@ namespace ClosedCAVE.Graphic.Scene
             // Upper left
             mVertices[2].Position.X = minX;
             mVertices[2].Position.Y = halfHeight;
-            mVertices[2].Texture.X = 1f;
+            mVertices[2].Texture.X = 0f;
             mVertices[2].Texture.Y = 0f;
             mVertices[2].Normal.X = 0f;
             mVertices[2].Normal.Y = 0f;
@@ -79,7 +79,7 @@ namespace ClosedCAVE.Graphic.Scene
             mVertices[3].Position.X = halfWidth;
             mVertices[3].Position.Y = halfHeight;
             mVertices[3].Texture.X = 1f;
-            mVertices[3].Texture.Y = 1f;
+            mVertices[3].Texture.Y = 0f;
             mVertices[3].Normal.X = 0f;
             mVertices[3].Normal.Y = 0f;
             mVertices[3].Normal.Z = -1f;

@@ -381,7 +381,8 @@ namespace ClosedCAVE.Graphic.UI
 
         /// <summary>
         /// Turns one frame of raw mouse state into element events. Only elements with MouseListener
-        /// set that are both visible and enabled react, and every path returns null.
+        /// set that are both visible and enabled react; one under the pointer returns itself, else
+        /// null.
         /// </summary>
         public virtual UIElement ProcessMouseInput(int pRelativeX, int pRelativeY, int pScreenLayerX, int pScreenLayerY, bool pLeftPressed, bool pMiddlePressed, bool pRightPressed, bool pMoved)
         {
@@ -527,6 +528,8 @@ namespace ClosedCAVE.Graphic.UI
                             }
                         }
                     }
+
+                    return this;
                 }
                 //mouse left element
                 else

@@ -1,5 +1,6 @@
 using ClosedCAVE.Graphic.Fonts;
 using ClosedCAVE.Input;
+using ClosedCAVE.Helper.Math;
 using OpenTK.Graphics.OpenGL;
 using System;
 
@@ -8,9 +9,6 @@ namespace ClosedCAVE.Graphic.UI
   public class UILabel : UIElement
   {
 
-    /// <summary>
-    /// Stored but not read in this class.
-    /// </summary>
     private string mFontID;
     private int mLineLength;
     private int mLength;
@@ -36,6 +34,7 @@ namespace ClosedCAVE.Graphic.UI
 
     public override void OnInit()
     {
+      base.OnInit();
       // GL buffer names are generated here, so OnInit must run on the thread that owns the GL
       // context before OnDelete frees them.
       GL.GenBuffers(1, out mGLVertexBuffer);
@@ -47,12 +46,16 @@ namespace ClosedCAVE.Graphic.UI
 
     }
 
+    /// <summary>
+    /// Draws the text with the layer's graphics in the label's font, its first line's bottom-left
+    /// at the label's position; a label with a width wraps its lines there.
+    /// </summary>
     public override void Render(UILayer pUILayer)
     {
-      if (mTextChanged)
-      {
-
-      }
+      if (Width > 0)
+        pUILayer.Graphics.DrawText(new string(mText, 0, mLength), new Vector3F(0, 0, 0), mFontID, Width);
+      else
+        pUILayer.Graphics.DrawText(mText, new Vector3F(0, 0, 0), mFontID, 0, mLength);
     }
 
     public void SetText(string pText)

@@ -35,7 +35,8 @@ namespace ClosedCAVE.Graphic.UI
             foreach (UIMenuEntry entry in MenuEntry)
             {
                 // Entries are kept in a separate list, not among the container's children, so they
-                // are initialised by hand here.
+                // are created and initialised by hand here.
+                entry.OnCreate(GameLogic);
                 entry.OnAdd(Layer, this);
                 entry.OnInit();
                 entry.OnPostInit();
@@ -52,14 +53,15 @@ namespace ClosedCAVE.Graphic.UI
                 Focus(0);
 
             // If the menu is already active, a new entry is initialised at once, since OnInit has
-            // already run for the others.
+            // already run for the others; OnPostInit enables it, which only its level keeps.
             if (Enabled)
             {
-                if(pMenuEntry.MenuLevel == mCurrentMenuLevel)
-                    pMenuEntry.Enable();
+                pMenuEntry.OnCreate(GameLogic);
                 pMenuEntry.OnAdd(Layer, this);
                 pMenuEntry.OnInit();
                 pMenuEntry.OnPostInit();
+                if(pMenuEntry.MenuLevel != mCurrentMenuLevel)
+                    pMenuEntry.Disable();
             }
 
         }

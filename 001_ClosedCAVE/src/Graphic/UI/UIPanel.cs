@@ -24,9 +24,9 @@ namespace ClosedCAVE.Graphic.UI
         }
           
 
-        public override void OnInit()
+        public override void OnPostInit()
         {
-          base.OnInit();
+          base.OnPostInit();
 
           TextureData textureData = Layer.Graphics.Textures.GetTexture(mResourceID);
           mGLTextureID = textureData.GLTextureID;
@@ -45,8 +45,8 @@ namespace ClosedCAVE.Graphic.UI
           mPoints[2] = new GLPoint(u, v, (float)(Width), 0);
           mPoints[3] = new GLPoint(u, 0, (float)(Width), (float)(Height));
 
-          // Runs in OnInit and not in the constructor, because the texture size and the Layer are
-          // only known once the panel has been added.
+          // Runs in OnPostInit and not in the constructor, because the texture size and the Layer
+          // are only known once the panel has been added, and its size once it has been packed.
           mPointBuffer.Create();
           mPointBuffer.BufferPointData(mPoints, BufferUsageHint.StaticDraw);
           mPointBuffer.BufferIndexData(mIndices, BeginMode.TriangleStrip, BufferUsageHint.StaticDraw);

@@ -270,13 +270,16 @@ namespace ClosedCAVE.Graphic.UI {
 
         public override void Render(UILayer pUILayer)
         {
-            this.mFont.SetColor(System.Drawing.Color.GreenYellow);
-            // The info text is drawn 60 units above the value line.
-            GameEngine.Writer.Write(mInfoText, mFont, GetGlobalX() + mPosition.X, GetGlobalY() + 60 + mPosition.Y);
+            pUILayer.Graphics.SetFont("DejaVuSans");
+            pUILayer.Graphics.Color = Color.GreenYellow;
+            // The info text is drawn 60 units above the value line, both at the field's position in
+            // the menu, to which the menu's PreRender has already moved the model-view.
+            pUILayer.Graphics.DrawText(mInfoText, new Vector3F(mPosition.X, 60 + mPosition.Y, mPosition.Z));
             if (IsFocused)
-                GameEngine.Writer.Write(value + (toggleCursor ? "" : "_"), mFont, GetGlobalX() + mPosition.X, GetGlobalY() + mPosition.Y);
+                pUILayer.Graphics.DrawText(value + (toggleCursor ? "" : "_"), mPosition);
             else
-                GameEngine.Writer.Write(value, mFont, GetGlobalX() + mPosition.X, GetGlobalY() + mPosition.Y);
+                pUILayer.Graphics.DrawText(value, mPosition);
+            pUILayer.Graphics.ResetColor();
         }
         #endregion
     }

@@ -46,6 +46,8 @@ namespace ClosedCAVE.Helper.Animation
 		public Animation()
 		{
 			Reset();
+			// Nothing runs before Start, so OnUpdate leaves a new animation alone.
+			Finished = true;
 			DurationMs = 0;
 			StartTimeMs = 0;
 			Repeat = false;

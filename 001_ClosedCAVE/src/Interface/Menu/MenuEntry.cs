@@ -11,10 +11,6 @@ namespace ClosedCAVE.Interface.Menu
 
         public string GameState { get; protected set; }
 
-        /// <summary>
-        /// Hides the base class member of the same name; these calls go through MenuEntry, not
-        /// ILabel.
-        /// </summary>
         public bool Enabled { get; protected set; }
 
         private bool mSelected = false;
@@ -51,12 +47,12 @@ namespace ClosedCAVE.Interface.Menu
             mSelected = false;
         }
 
-        public void Enable()
+        public override void Enable()
         {
             Enabled = true;
         }
 
-        public void Disable()
+        public override void Disable()
         {
             Enabled = false;
         }

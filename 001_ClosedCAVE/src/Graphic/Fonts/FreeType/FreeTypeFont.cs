@@ -14,6 +14,7 @@ namespace ClosedCAVE.Graphic.Fonts.FreeType
         private IntPtr mFacePtr = IntPtr.Zero;
         private FT_FaceRec mFaceRec;
         private int mNumGlyphs;
+        private float mPixelsPerEm;
 
         public void Init(byte[] pFontData)
         {
@@ -40,13 +41,10 @@ namespace ClosedCAVE.Graphic.Fonts.FreeType
             uint resolutionDpi = pFontInfo.ResolutionDpi;
             string chars = pFontInfo.Chars;
 
-            // The pixel size set next replaces this point size, so glyphs end up at charSizePt - 2
-            // pixels, e.g. 16 pt gives 14 px.
+            // Glyphs are charSizePt * resolutionDpi / 72 pixels per em, e.g. 12 pt at 96 dpi gives
+            // 16 px.
             FreeTypeLib.SetCharSize(mFacePtr, charSizePt, resolutionDpi);
-            // A charSizePt below 2 turns negative here and wraps to a huge uint.
-            FreeTypeLib.SetPixelSizes(this.mFacePtr,
-                                        (uint)(charSizePt - 2),
-                                        (uint)(charSizePt - 2));
+            mPixelsPerEm = charSizePt * resolutionDpi / 72f;
 
             RasteredFont rasteredFont = new RasteredFont(lineHeightPx);
 
@@ -97,9 +95,9 @@ namespace ClosedCAVE.Graphic.Fonts.FreeType
                     // Loads the glyph, and compiles it to a bitmap
                     FreeTypeLib.LoadGlyph(this.mFacePtr, charIndex, Tao.FreeType.FT.FT_LOAD_RENDER);
 
-                    FT_GlyphSlotRec gFaceRec = FreeTypeLib.GetLoadedGlyphRec(mFaceRec);
+                    FreeTypeLib.RenderGlyph(mFaceRec);
 
-                    FreeTypeLib.RenderGlyph(ref gFaceRec);
+                    FT_GlyphSlotRec gFaceRec = FreeTypeLib.GetLoadedGlyphRec(mFaceRec);
 
                     int bitmapWidth = gFaceRec.bitmap.width; //glyph width (only for letter, no max width, no spacing)
                     int bitmapRows = gFaceRec.bitmap.rows;
@@ -110,9 +108,9 @@ namespace ClosedCAVE.Graphic.Fonts.FreeType
 
                     if (bitmapPixelBytesV > 0)
                     {
-                        // FreeType metrics are 26.6 fixed point, so dividing by 64 gives whole
-                        // pixels; descender is negative, so the sign flip makes it positive.
-                        int descenderPx = -mFaceRec.descender / 64;
+                        // The face's descender is in font units, scaled here to whole pixels below
+                        // the baseline; it is negative, so the sign flip makes it positive.
+                        int descenderPx = (int)Math.Ceiling(-mFaceRec.descender * mPixelsPerEm / mFaceRec.units_per_EM);
                         int offsetLeftPx = gFaceRec.bitmap_left;
                         // Places the glyph top relative to the baseline, which sits descenderPx
                         // above the bottom row, e.g. lineHeight 20, top 12, descender 4 gives
@@ -142,23 +140,13 @@ namespace ClosedCAVE.Graphic.Fonts.FreeType
                     }
                     else // prob space or _
                     {
-                        // Glyphs with no pixels get a half-line-height block, e.g. 20 px gives 10
-                        // px wide.
+                        // Glyphs with no pixels get a transparent half-line-height block, e.g.
+                        // 20 px gives 10 px wide.
                         int textureWidth = pLineHeightPx / 2;
                         
                         int bitmapDataLenTEST = pLineHeightPx * textureWidth * 4;
 
                         bitmapData = new byte[bitmapDataLenTEST];
-
-                        // Step 8 sets every other pixel to opaque white, so the block shows as a
-                        // striped pattern rather than blank.
-                        for (int i = 0; i < bitmapDataLenTEST; i += 8)
-                        {
-                            bitmapData[i] = 255;
-                            bitmapData[i + 1] = 255;
-                            bitmapData[i + 2] = 255;
-                            bitmapData[i + 3] = 255;
-                        }
                     }
 
             }

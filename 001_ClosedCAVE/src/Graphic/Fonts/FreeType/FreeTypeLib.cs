@@ -16,6 +16,8 @@ namespace ClosedCAVE.Graphic.Fonts.FreeType
 
         private static bool sLibInitialized = false;
 
+        private static Dictionary<IntPtr, GCHandle> sFontDataHandles = new Dictionary<IntPtr, GCHandle>();
+
         #region FreeType-Helper
 
         public static void Init()
@@ -40,7 +42,9 @@ namespace ClosedCAVE.Graphic.Fonts.FreeType
 
             pFacePtr = IntPtr.Zero;
 
-            // pFontData is passed to native code, which reads it for the life of the face.
+            // pFontData is passed to native code, which reads it for the life of the face: it stays
+            // pinned until DisposeFace.
+            GCHandle fontDataHandle = GCHandle.Alloc(pFontData, GCHandleType.Pinned);
             CALL_FT(FT.FT_New_Memory_Face(sLibPtr,
                                             pFontData,
                                             pFontData.Length,
@@ -50,6 +54,7 @@ namespace ClosedCAVE.Graphic.Fonts.FreeType
             if (pFacePtr == IntPtr.Zero)
                 throw new ExternalException(
                     "Calling 'FT_New_Memory_Face' failed due to an unknown error");
+            sFontDataHandles[pFacePtr] = fontDataHandle;
 
             // Copies the record at load time; fields that change later in native memory are not
             // reflected in this copy.
@@ -125,13 +130,13 @@ namespace ClosedCAVE.Graphic.Fonts.FreeType
                                                            typeof(FT_GlyphSlotRec));
         }
 
-        public static void RenderGlyph(ref FT_GlyphSlotRec pGlyphRec)
+        public static void RenderGlyph(FT_FaceRec pFaceRec)
         {
             EnsureInitialization();
 
-            // Renders into the managed copy by reference; the bitmap buffer it points to stays in
-            // FreeType memory until the next glyph load.
-            CALL_FT(FT.FT_Render_Glyph(ref pGlyphRec,
+            // Renders the face's glyph slot in native memory; the bitmap buffer stays in FreeType
+            // memory until the next glyph load.
+            CALL_FT(FT.FT_Render_Glyph(pFaceRec.glyph,
                                         FT_Render_Mode.FT_RENDER_MODE_NORMAL));
         }
 
@@ -140,6 +145,8 @@ namespace ClosedCAVE.Graphic.Fonts.FreeType
             EnsureInitialization();
 
             CALL_FT(FT.FT_Done_Face(pFacePtr));
+            sFontDataHandles[pFacePtr].Free();
+            sFontDataHandles.Remove(pFacePtr);
         }
 
         public static void Dispose()

@@ -171,10 +171,14 @@ namespace Tests
         {
             mEngine.Step(1500);
             var tView = (ExampleView)Logic.Views.Items[0];
+            int tArrowEvents = 0;
+            mEngine.Run(() => GameEngine.EventManager.RegisterEventListener(
+                InputEvents.ARROW_KEY_PRESSED.EventType, (type, data) => tArrowEvents++));
 
             mEngine.Press("Up");
 
             Assert.Equal(KeyCode.Up, tView.LastKey);
+            Assert.Equal(1, tArrowEvents);
             Assert.Equal(Color.DarkOrange.ToArgb(), Pixel(512, 384).ToArgb());
         }
 

@@ -40,7 +40,10 @@ namespace ClosedCAVE.Scene
 
         public void OnInit()
         {
-            mKeyboardController.OnInit();
+            // A game logic's human views take the keys through their own controllers, which queue
+            // the same input events.
+            if (GameEngine.Instance.GameLogic == null)
+                mKeyboardController.OnInit();
             // The mouse controller gets the live scene list, so later additions are visible to it.
             mMouseController.OnStart(mScenes);
 

@@ -58,6 +58,8 @@ namespace Tests
                 int w = pWidth * 3 / 8, h = pHeight * 3 / 8;
                 byte[] rgb = new byte[Math.Max(w, 1) * Math.Max(h, 1) * 3];
                 GL.ReadBuffer(ReadBufferMode.Back);
+                // Rows packed without padding, as the buffer is sized; GL pads them to 4 bytes else.
+                GL.PixelStore(PixelStoreParameter.PackAlignment, 1);
                 GL.ReadPixels(32 + pLayerX * 3 / 8, pLayerY * 3 / 8, Math.Max(w, 1), Math.Max(h, 1), PixelFormat.Rgb, PixelType.UnsignedByte, rgb);
                 return Enumerable.Range(0, rgb.Length / 3).Select(i => Color.FromArgb(rgb[i * 3], rgb[i * 3 + 1], rgb[i * 3 + 2])).ToArray();
             });
@@ -83,8 +85,8 @@ namespace Tests
             Assert.Equal(Color.FromArgb(26, 58, 107).ToArgb(), Pixels(80 + 140, 1300 + 420)[0].ToArgb());
             // The label's first line (at 280, 460 in the panel) is written in white.
             Assert.Contains(Pixels(80 + 280, 1300 + 460, 400, 64), c => c.R > 200 && c.G > 200 && c.B > 200);
-            // The menu's focused first entry (at 1500, 1750) is written in red.
-            Assert.Contains(Pixels(1500, 1750, 200, 64), c => c.R > 200 && c.G < 60 && c.B < 60);
+            // The menu's focused first entry (at 1500, 1750) is written in red, hanging below it.
+            Assert.Contains(Pixels(1500, 1750 - 64, 200, 64), c => c.R > 200 && c.G < 60 && c.B < 60);
         }
 
         [Fact]
@@ -156,6 +158,8 @@ namespace Tests
             Assert.Null(tPopups.FindPopup("other"));
             mEngine.Step(20);
             Assert.Equal(Color.Pink.ToArgb(), Pixels(1500 + 800, 300 + 50)[0].ToArgb());
+            // Its text is written in black over the rectangle, from 20 inside its top left corner.
+            Assert.Contains(Pixels(1500 + 20, 300 + 300 - 20 - 32, 100, 32), c => c.R < 100);
 
             mEngine.Run(() => tPopups.DeletePopup(tFirst.PId));
             Assert.Same(tSecond, tPopups.FindPopup("note"));

@@ -1,8 +1,10 @@
 // Stand-in for the QuickFont library (QFont, its render options and TransformViewport), which no
 // package serves. Written from the callers in 001_ClosedCAVE/src/Graphic/Fonts/QuickFont: the
 // characters 32..255 are rasterised once per QFont with System.Drawing into a texture atlas and
-// drawn as textured quads in immediate mode, in the current GL model-view transform (y down, the
-// text's top-left at the given position). The enums come from src/QuickFont/QFontEnums.cs.
+// drawn as textured quads in immediate mode (y down, the text's top-left at the given position):
+// in the current GL transform, or, with Options.TransformToViewport set, in pixels of that viewport
+// at the point the current transform projects the position to. The enums come from
+// src/QuickFont/QFontEnums.cs.
 using System;
 using System.Collections.Generic;
 using System.Drawing;
@@ -17,7 +19,8 @@ using OpenTK.Graphics.OpenGL;
 namespace QuickFont
 {
     /// <summary>
-    /// The viewport the text is meant for. Only stored: the game's projection already equals it.
+    /// The viewport the text is meant for: its glyphs keep their pixel size in it, whatever the
+    /// current projection and model-view.
     /// </summary>
     public class TransformViewport
     {
@@ -204,6 +207,26 @@ namespace QuickFont
                 UploadAtlas();
             }
 
+            TransformViewport viewport = Options.TransformToViewport;
+            if (viewport != null)
+            {
+                // The position goes through the current transform to normalised device coordinates
+                // and from there to the viewport's pixels (y down from its top); the depth stays.
+                Matrix4 modelView, projection;
+                GL.GetFloat(GetPName.ModelviewMatrix, out modelView);
+                GL.GetFloat(GetPName.ProjectionMatrix, out projection);
+                Vector4 clip = Vector4.Transform(new Vector4(pPosition, 1), modelView * projection);
+                pPosition = new Vector3(viewport.X + (clip.X / clip.W + 1) / 2 * viewport.Width,
+                    viewport.Y + (1 - clip.Y / clip.W) / 2 * viewport.Height, -clip.Z / clip.W);
+                GL.MatrixMode(MatrixMode.Projection);
+                GL.PushMatrix();
+                GL.LoadIdentity();
+                GL.Ortho(viewport.X, viewport.X + viewport.Width, viewport.Y + viewport.Height, viewport.Y, -1, 1);
+                GL.MatrixMode(MatrixMode.Modelview);
+                GL.PushMatrix();
+                GL.LoadIdentity();
+            }
+
             GL.BindTexture(TextureTarget.Texture2D, mTextureID);
             GL.Color4(Options.Colour);
             GL.Begin(PrimitiveType.Quads);
@@ -241,6 +264,14 @@ namespace QuickFont
 
             GL.End();
             GL.BindTexture(TextureTarget.Texture2D, 0);
+
+            if (viewport != null)
+            {
+                GL.MatrixMode(MatrixMode.Projection);
+                GL.PopMatrix();
+                GL.MatrixMode(MatrixMode.Modelview);
+                GL.PopMatrix();
+            }
         }
 
         /// <summary>

@@ -42,6 +42,11 @@ namespace ClosedCAVE.Graphic.UI
             IsFocused = false;
             MenuLevel = pMenuLevel;
             mNextMenuLevel = pNextMenuLevel;
+            // Both fonts are loaded when the entry is constructed, so GameEngine.Writer must
+            // already exist at that point.
+            mFont = GameEngine.Writer.LoadFont("Efja", 16, FontStyle.Regular);
+            mHighlightFont = GameEngine.Writer.LoadFont("Efja", 16, FontStyle.Italic);
+            mHighlightFont.SetColor(Color.Red);
         }
         public override void OnUpdate(int pTimeDeltaMs, long pTimeElapsedMs)
         {
@@ -97,25 +102,20 @@ namespace ClosedCAVE.Graphic.UI
             IsFocused = false;
         }
 
-        /// <summary>
-        /// Writes the entry with the layer's graphics in the font "DejaVuSans": red when focused,
-        /// else grey when locked, else green-yellow.
-        /// </summary>
         public override void Render(UILayer pUILayer)
         {
+            // Writer.Write uses its own fonts, so this font choice on the graphics object does not
+            // affect the text drawn below.
             pUILayer.Graphics.SetFont("DejaVuSans");
-            // The colour is set again on every render, because the focus and lock state can change
-            // at any time.
-            if (IsFocused)
-                pUILayer.Graphics.Color = Color.Red;
-            else if (mLocked)
-                pUILayer.Graphics.Color = Color.Gray;
+            // The colour is set again on every render, because the lock state can change at any
+            // time. The highlight font keeps its red colour from the constructor.
+            if (mLocked)
+                mFont.SetColor(System.Drawing.Color.Gray);
             else
-                pUILayer.Graphics.Color = Color.GreenYellow;
+                mFont.SetColor(System.Drawing.Color.GreenYellow);
             // The menu's PreRender has already moved the model-view to the menu, so the text is
             // placed at the entry's position in the menu.
-            pUILayer.Graphics.DrawText(mEntryName, mPosition);
-            pUILayer.Graphics.ResetColor();
+            GameEngine.Writer.Write(mEntryName, (IsFocused ? mHighlightFont : mFont), mPosition.X, mPosition.Y);
         }
 
         #region GETTER & SETTER
@@ -139,5 +139,9 @@ namespace ClosedCAVE.Graphic.UI
         protected bool IsFocused;
         private bool mLocked;
         private int mNextMenuLevel;
+        
+        
+        protected IFont mFont;
+        protected IFont mHighlightFont;
     }
 }

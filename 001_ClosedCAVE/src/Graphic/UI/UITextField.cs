@@ -270,16 +270,14 @@ namespace ClosedCAVE.Graphic.UI {
 
         public override void Render(UILayer pUILayer)
         {
-            pUILayer.Graphics.SetFont("DejaVuSans");
-            pUILayer.Graphics.Color = Color.GreenYellow;
+            this.mFont.SetColor(System.Drawing.Color.GreenYellow);
             // The info text is drawn 60 units above the value line, both at the field's position in
             // the menu, to which the menu's PreRender has already moved the model-view.
-            pUILayer.Graphics.DrawText(mInfoText, new Vector3F(mPosition.X, 60 + mPosition.Y, mPosition.Z));
+            GameEngine.Writer.Write(mInfoText, mFont, mPosition.X, 60 + mPosition.Y);
             if (IsFocused)
-                pUILayer.Graphics.DrawText(value + (toggleCursor ? "" : "_"), mPosition);
+                GameEngine.Writer.Write(value + (toggleCursor ? "" : "_"), mFont, mPosition.X, mPosition.Y);
             else
-                pUILayer.Graphics.DrawText(value, mPosition);
-            pUILayer.Graphics.ResetColor();
+                GameEngine.Writer.Write(value, mFont, mPosition.X, mPosition.Y);
         }
         #endregion
     }

@@ -15,6 +15,7 @@ namespace ClosedCAVE.Graphic.UI.Popup
   {
     #region Members
     private string mText;
+    private IFont mFont;
     #endregion
     #region Properties
 
@@ -69,6 +70,9 @@ namespace ClosedCAVE.Graphic.UI.Popup
       PId = pPId;
       mText = pInfoText;
       Name = pPopupName;
+      // The font is loaded per popup at construction, so creating popups needs GameEngine.Writer
+      // to be ready.
+      mFont = GameEngine.Writer.LoadFont("Efja", 12, FontStyle.Regular);
     }
     /**
      * Sets the width and height-boundaries of the popup.
@@ -106,13 +110,11 @@ namespace ClosedCAVE.Graphic.UI.Popup
     {
       // Draws a pink rectangle of Width x Height at Position, with the text drawn over it.
       pUILayer.Graphics.DrawSprite("white_px.png", Position, Width, Height, Color.Pink);
-      // The text's first line ends 20 units below Position.Y + Height and starts 20 units inside
-      // the left side, with wrap width Width - 40 (Width 500 gives 460), in the font "Efja" or
-      // the fallback font, one step in front of the rectangle.
-      int lineHeight = pUILayer.Graphics.Fonts.GetTextureFont("Efja").LineHeight;
-      pUILayer.Graphics.Color = Color.Black;
-      pUILayer.Graphics.DrawText(mText, new Vector3F(Position.X + 20, Position.Y - 20 + Height - lineHeight, Position.Z + 1), "Efja", Width - 40);
-      pUILayer.Graphics.ResetColor();
+      mFont.SetColor(Color.Black);
+      // The text starts 20 px inside the left side and 20 px below Position.Y + Height, with wrap
+      // width Width - 40, one step in front of the rectangle. Example: Width 500 gives a 460 px
+      // text width.
+      GameEngine.Writer.Write(mText, mFont, Position.X + 20, Position.Y - 20 + Height, Position.Z + 1, Width - 40);
     }
     /**
      * Changes the information-text

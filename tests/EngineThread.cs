@@ -77,7 +77,7 @@ namespace Tests
                 if (GameEngine.Instance.Window != null && GameEngine.Instance.Window.Exists)
                     GameEngine.Instance.Window.Visible = false;
                 Environment.CurrentDirectory = System.IO.Path.Combine(TestFolder, "example");
-                GameEngine.Instance.Init(new GameStateManager(), new ClosedCAVE.Configuration.DefaultGameSettings(),
+                GameEngine.Instance.Init(new GameStateManager(), new Example.ExampleSettings(),
                     "ClosedCAVE Example", new Example.ExampleLogic());
                 GameEngine.Instance.Window.Visible = true;
                 GameEngine.Instance.GameLogic.OnStart();

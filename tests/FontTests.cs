@@ -107,7 +107,7 @@ namespace Tests
         public void TextWrapsAtTheWidthAndAtItsLineBreaks()
         {
             mEngine.Step(1500);
-            // Lines of 64 px, written from y 500 down in a window-sized projection (y up).
+            // Lines of 32 px, written from y 500 down in a window-sized projection (y up).
             bool[,] tInk = mEngine.Run(() =>
             {
                 TextureFont tFont = Graphics.Fonts.GetTextureFont(ExampleUI.FONT.FontID);
@@ -131,9 +131,9 @@ namespace Tests
                 return tResult;
             });
 
-            // Line n covers y 500 - 64 n to 564 - 64 n; its ink from the first to the last column.
+            // Line n covers y 500 - 32 n to 532 - 32 n; its ink from the first to the last column.
             Func<int, int[]> tColumns = n => Enumerable.Range(0, 1024)
-                .Where(x => Enumerable.Range(500 - 64 * n, 64).Any(y => tInk[x, y])).ToArray();
+                .Where(x => Enumerable.Range(500 - 32 * n, 32).Any(y => tInk[x, y])).ToArray();
             int[][] tLines = Enumerable.Range(0, 4).Select(tColumns).ToArray();
 
             // "ab ab", "ab ab", "ab": each line starts at the left, the last is shorter, no fourth.

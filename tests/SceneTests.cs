@@ -177,7 +177,7 @@ namespace Tests
         {
             RunExample();
             mEngine.Step(20);
-            // The player sits at (-400, 0) of a 2560x2048 layer drawn 960x768 in the middle of the
+            // The player sits at (-200, 0) of a 1280x1024 layer drawn 960x768 in the middle of the
             // window: under the 2D camera left of the centre, under the 3D camera at it.
             Assert.Equal(Color.OrangeRed.ToArgb(), Pixel(362, 384).ToArgb());
             Assert.Equal(Color.SteelBlue.ToArgb(), Pixel(512, 600).ToArgb());

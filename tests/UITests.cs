@@ -48,19 +48,19 @@ namespace Tests
         }
 
         /// <summary>
-        /// Reads the last frame at a point of the UI layer: its 2560 x 2048 units show in the
+        /// Reads the last frame at a point of the UI layer: its 1280 x 1024 units show in the
         /// window's 960 x 768 pixels from x 32, y up like the window's buffer.
         /// </summary>
         private Color[] Pixels(int pLayerX, int pLayerY, int pWidth = 1, int pHeight = 1)
         {
             return mEngine.Run(() =>
             {
-                int w = pWidth * 3 / 8, h = pHeight * 3 / 8;
+                int w = pWidth * 3 / 4, h = pHeight * 3 / 4;
                 byte[] rgb = new byte[Math.Max(w, 1) * Math.Max(h, 1) * 3];
                 GL.ReadBuffer(ReadBufferMode.Back);
                 // Rows packed without padding, as the buffer is sized; GL pads them to 4 bytes else.
                 GL.PixelStore(PixelStoreParameter.PackAlignment, 1);
-                GL.ReadPixels(32 + pLayerX * 3 / 8, pLayerY * 3 / 8, Math.Max(w, 1), Math.Max(h, 1), PixelFormat.Rgb, PixelType.UnsignedByte, rgb);
+                GL.ReadPixels(32 + pLayerX * 3 / 4, pLayerY * 3 / 4, Math.Max(w, 1), Math.Max(h, 1), PixelFormat.Rgb, PixelType.UnsignedByte, rgb);
                 return Enumerable.Range(0, rgb.Length / 3).Select(i => Color.FromArgb(rgb[i * 3], rgb[i * 3 + 1], rgb[i * 3 + 2])).ToArray();
             });
         }
@@ -78,15 +78,15 @@ namespace Tests
         [Fact]
         public void TheExampleShowsAPanelWithAnImageAndALabelAndAMenu()
         {
-            // The panel (at 80, 1300) is packed to its children: the image reaches 320 + 200 up.
-            Assert.Equal(520, UI.Panel.Height);
-            Assert.Equal(Color.DarkSlateBlue.ToArgb(), Pixels(80 + 950, 1300 + 500)[0].ToArgb());
+            // The panel (at 40, 650) is packed to its children: the image reaches 160 + 100 up.
+            Assert.Equal(260, UI.Panel.Height);
+            Assert.Equal(Color.DarkSlateBlue.ToArgb(), Pixels(40 + 475, 650 + 250)[0].ToArgb());
             // logo.png is one flat colour.
-            Assert.Equal(Color.FromArgb(26, 58, 107).ToArgb(), Pixels(80 + 140, 1300 + 420)[0].ToArgb());
-            // The label's first line (at 280, 460 in the panel) is written in white.
-            Assert.Contains(Pixels(80 + 280, 1300 + 460, 400, 64), c => c.R > 200 && c.G > 200 && c.B > 200);
-            // The menu's focused first entry (at 1500, 1750) is written in red, hanging below it.
-            Assert.Contains(Pixels(1500, 1750 - 64, 200, 64), c => c.R > 200 && c.G < 60 && c.B < 60);
+            Assert.Equal(Color.FromArgb(26, 58, 107).ToArgb(), Pixels(40 + 70, 650 + 210)[0].ToArgb());
+            // The label's first line (at 140, 230 in the panel) is written in white.
+            Assert.Contains(Pixels(40 + 140, 650 + 230, 200, 32), c => c.R > 200 && c.G > 200 && c.B > 200);
+            // The menu's focused first entry (at 750, 875) is written in red, hanging below it.
+            Assert.Contains(Pixels(750, 875 - 32, 100, 32), c => c.R > 200 && c.G < 60 && c.B < 60);
         }
 
         [Fact]
@@ -152,19 +152,19 @@ namespace Tests
         {
             PopupFactory tPopups = GameEngine.PopupFactory;
             Assert.Same(Logic, tPopups.GameLogic);
-            UIPopup tFirst = mEngine.Run(() => tPopups.CreatePopup("first", "note", 1500, 300, 5, 900, 300));
-            UIPopup tSecond = mEngine.Run(() => tPopups.CreatePopup("second", "note", 100, 100, 5, 300, 200));
+            UIPopup tFirst = mEngine.Run(() => tPopups.CreatePopup("first", "note", 750, 150, 5, 450, 150));
+            UIPopup tSecond = mEngine.Run(() => tPopups.CreatePopup("second", "note", 50, 50, 5, 150, 100));
             Assert.Same(tFirst, tPopups.FindPopup("note"));
             Assert.Null(tPopups.FindPopup("other"));
             mEngine.Step(20);
-            Assert.Equal(Color.Pink.ToArgb(), Pixels(1500 + 800, 300 + 50)[0].ToArgb());
+            Assert.Equal(Color.Pink.ToArgb(), Pixels(750 + 400, 150 + 25)[0].ToArgb());
             // Its text is written in black over the rectangle, from 20 inside its top left corner.
-            Assert.Contains(Pixels(1500 + 20, 300 + 300 - 20 - 32, 100, 32), c => c.R < 100);
+            Assert.Contains(Pixels(750 + 20, 150 + 150 - 20 - 32, 100, 32), c => c.R < 100);
 
             mEngine.Run(() => tPopups.DeletePopup(tFirst.PId));
             Assert.Same(tSecond, tPopups.FindPopup("note"));
             mEngine.Step(20);
-            Assert.NotEqual(Color.Pink.ToArgb(), Pixels(1500 + 800, 300 + 50)[0].ToArgb());
+            Assert.NotEqual(Color.Pink.ToArgb(), Pixels(750 + 400, 150 + 25)[0].ToArgb());
         }
 
         [Fact]
@@ -173,7 +173,7 @@ namespace Tests
             var tClicks = new List<int>();
             mEngine.Run(() => UI.Image.MouseLeftClicked += (e, x, y, sx, sy) => tClicks.Add(x));
 
-            // The image's middle, (220, 1720) in the layer, is at (114, 123) in the window.
+            // The image's middle, (110, 860) in the layer, is at (114, 123) in the window.
             Mouse("mousemove 114 123");
             Assert.Equal(Color.Yellow, UI.Image.Color);
             Assert.Same(UI.Image, mEngine.Run(() => View.UI.ProcessMouseInput(new MouseInputData { WindowX = 114, WindowY = 123 })));

@@ -14,7 +14,7 @@ namespace Example
     {
         protected override ISceneNode CreateSceneNode()
         {
-            ExampleRectNode tNode = new ExampleRectNode(this, 600, 400, Color.OrangeRed);
+            ExampleRectNode tNode = new ExampleRectNode(this, 300, 200, Color.OrangeRed);
             Vector3F tPosition = ((CPosition)Actor.GetComponent(CPosition.CTYPE)).Position;
             tNode.SetToWorldTransform(MatrixFactory.CreateTranslation(tPosition));
             return tNode;

@@ -21,9 +21,9 @@ namespace Example
 
             mCamera3D = new Camera3D(pWidth, pHeight);
             mCamera3D.Init(0);
-            // From its start at (1300, 550, -15) to 1500 above the player at (-400, 0).
-            mCamera3D.MoveBy(new Vector3F(-1700, -550, 1515));
-            mCamera3D.LookAt(new OpenTK.Vector3(-400, 0, 0));
+            // From its start at (1300, 550, -15) to 1500 above the player at (-200, 0).
+            mCamera3D.MoveBy(new Vector3F(-1500, -550, 1515));
+            mCamera3D.LookAt(new OpenTK.Vector3(-200, 0, 0));
         }
 
         public void SwitchCamera()
@@ -34,10 +34,10 @@ namespace Example
         public override void OnRender()
         {
             base.OnRender();
-            Graphics.DrawSprite("logo.png", 200, -300, 20, 600, 400, Color.White);
-            Graphics.DrawRect(-1100, -800, -800, -500, 20, Color.Gold);
-            Graphics.DrawLine(-1200, -400, 1200, -400, 30, Color.White);
-            Graphics.DrawLine(-1200, -900, 1200, -500, 30);
+            Graphics.DrawSprite("logo.png", 100, -150, 20, 300, 200, Color.White);
+            Graphics.DrawRect(-550, -400, -400, -250, 20, Color.Gold);
+            Graphics.DrawLine(-600, -200, 600, -200, 30, Color.White);
+            Graphics.DrawLine(-600, -450, 600, -250, 30);
         }
     }
 }

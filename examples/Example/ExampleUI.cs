@@ -10,7 +10,7 @@ using ClosedCAVE.Process;
 namespace Example
 {
     /// <summary>
-    /// The example's UI on the view's UILayer (2560 x 2048 units, y up): a panel with an image that
+    /// The example's UI on the view's UILayer (1280 x 1024 units, y up): a panel with an image that
     /// lights up under the mouse and logs clicks, and a label; a menu moved with the arrow keys and
     /// submitted with Enter, with a text field; and the engine's popups, of which Tab opens one and
     /// Space deletes it.
@@ -20,11 +20,12 @@ namespace Example
         private static readonly string TAG = Log.Tag(typeof(ExampleUI));
 
         /// <summary>
-        /// The font the UI writes with, DejaVu Sans from the example's resources; the menu entries
-        /// ask for it by this id, the popups get it as the fallback font. 64 units a line are 24
-        /// pixels in the 1024 x 768 window.
+        /// The font of the panel's label, DejaVu Sans from the example's resources, drawn through
+        /// FreeType; once loaded it is the fallback for font ids not loaded. The menu entries, the
+        /// text field and the popups write through GameEngine.Writer (QuickFont) instead. 32 units
+        /// a line are 24 pixels in the 1024 x 768 window.
         /// </summary>
-        public static readonly FontInfo FONT = new FontInfo("DejaVuSans", "DejaVuSans.ttf", 64, 36, 96,
+        public static readonly FontInfo FONT = new FontInfo("DejaVuSans", "DejaVuSans.ttf", 32, 18, 96,
             " abcdefghijklmnopqrstuvwxyzABCDEFGHIJKLMNOPQRSTUVWXYZ1234567890.:,;'\"(!?)+-*/_");
 
         public const string HINT_POPUP = "hint";
@@ -40,20 +41,22 @@ namespace Example
             OnCreate(pGameLogic);
 
             // The panel takes its height from its children when it is packed.
-            Panel = new UIPanel("white_px.png") { X = 80, Y = 1300, Width = 1000, Color = Color.DarkSlateBlue };
+            Panel = new UIPanel("white_px.png") { X = 40, Y = 650, Width = 500, Color = Color.DarkSlateBlue };
             Panel.OnCreate(pGameLogic);
-            Image = new UIImage("logo.png", 200, 200) { X = 40, Y = 320, MouseListener = true };
+            Image = new UIImage("logo.png", 100, 100) { X = 20, Y = 160, MouseListener = true };
             Image.OnCreate(pGameLogic);
             Image.MouseEntered += (e, x, y, sx, sy) => e.Color = Color.Yellow;
             Image.MouseLeft += (e, x, y, sx, sy) => e.Color = Color.White;
             Image.MouseLeftClicked += (e, x, y, sx, sy) => Log.d(TAG, "image clicked at {0}, {1}", x, y);
-            Label = new UILabel("Text from FreeType,\nwith a line break, and wrapped at the label's width.", FONT.FontID) { X = 280, Y = 460, Width = 600 };
+            Label = new UILabel("Text from FreeType,\nwith a line break, and wrapped at the label's width.", FONT.FontID) { X = 140, Y = 230, Width = 300 };
             Label.OnCreate(pGameLogic);
             Panel.AddChild(Image);
             Panel.AddChild(Label);
             AddChild(Panel);
 
-            Menu = new UIMenu { X = 1500, Y = 1750, EntrySpacing = 140 };
+            // The text field writes its info text 60 units above its value, so the entries are 100
+            // apart for it to clear the entry above.
+            Menu = new UIMenu { X = 750, Y = 875, EntrySpacing = 100 };
             Menu.OnCreate(pGameLogic);
             Menu.AddMenuEntry(new ExampleMenuEntry("Start"));
             Menu.AddMenuEntry(new ExampleMenuEntry("Options"));
@@ -74,7 +77,7 @@ namespace Example
         {
             if (GameEngine.PopupFactory.FindPopup(HINT_POPUP) == null)
             {
-                UIPopup tPopup = GameEngine.PopupFactory.CreatePopup("A popup, which Space deletes.", HINT_POPUP, 1500, 300, 5, 900, 300);
+                UIPopup tPopup = GameEngine.PopupFactory.CreatePopup("A popup, which Space deletes.", HINT_POPUP, 750, 150, 5, 450, 150);
                 Log.d(TAG, "popup {0} opened", tPopup.PId);
             }
         }

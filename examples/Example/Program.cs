@@ -1,5 +1,4 @@
 using ClosedCAVE;
-using ClosedCAVE.Configuration;
 
 namespace Example
 {
@@ -18,7 +17,7 @@ namespace Example
         {
             GameEngine.Instance.Init(
                 new GameStateManager(),
-                new DefaultGameSettings(),
+                new ExampleSettings(),
                 "ClosedCAVE Example",
                 new ExampleLogic());
             GameEngine.Instance.Start();

@@ -1,9 +1,11 @@
 using System;
 using System.Collections.Concurrent;
 using System.Diagnostics;
+using System.Drawing;
 using System.Threading;
 using ClosedCAVE;
 using OpenTK;
+using OpenTK.Graphics.OpenGL;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -101,6 +103,23 @@ namespace Tests
                 if (GameEngine.Instance.Window.Exists)
                     GameEngine.Instance.OnRenderFrame(null, new FrameEventArgs(pFrameMs / 1000.0));
             });
+        }
+
+        /// <summary>
+        /// The colour of a window pixel (x right, y down), read from the back buffer, which still
+        /// holds the last frame after the swap here (Mesa). Runs on the engine thread.
+        /// </summary>
+        public static Color ReadPixel(int pX, int pY)
+        {
+            byte[] rgb = new byte[3];
+            GL.ReadBuffer(ReadBufferMode.Back);
+            GL.ReadPixels(pX, GameEngine.Instance.Window.ClientSize.Height - 1 - pY, 1, 1, PixelFormat.Rgb, PixelType.UnsignedByte, rgb);
+            return Color.FromArgb(rgb[0], rgb[1], rgb[2]);
+        }
+
+        public Color Pixel(int pX, int pY)
+        {
+            return Run(() => ReadPixel(pX, pY));
         }
 
         /// <summary>

@@ -179,20 +179,7 @@ namespace Tests
 
             Assert.Equal(KeyCode.Up, tView.LastKey);
             Assert.Equal(1, tArrowEvents);
-            Assert.Equal(Color.DarkOrange.ToArgb(), Pixel(512, 384).ToArgb());
-        }
-
-        private Color Pixel(int pX, int pY)
-        {
-            // Read from the back buffer, which still holds the last frame after the swap here (Mesa),
-            // in window coordinates (y up).
-            return mEngine.Run(() =>
-            {
-                byte[] rgb = new byte[3];
-                GL.ReadBuffer(ReadBufferMode.Back);
-                GL.ReadPixels(pX, 768 - 1 - pY, 1, 1, PixelFormat.Rgb, PixelType.UnsignedByte, rgb);
-                return Color.FromArgb(rgb[0], rgb[1], rgb[2]);
-            });
+            Assert.Equal(Color.DarkOrange.ToArgb(), mEngine.Pixel(512, 384).ToArgb());
         }
     }
 }

@@ -185,10 +185,7 @@ namespace Tests
                 var scene = new ClosedCAVE.Scene.Scene("Result");
                 scene.AddLabel(new LevelLabel(pLevel));
                 scene.OnRender();
-                byte[] rgb = new byte[3];
-                GL.ReadBuffer(ReadBufferMode.Back);
-                GL.ReadPixels(400, 600 - 1 - 400, 1, 1, PixelFormat.Rgb, PixelType.UnsignedByte, rgb);
-                return Color.FromArgb(rgb[0], rgb[1], rgb[2]).ToArgb();
+                return EngineThread.ReadPixel(400, 400).ToArgb();
             });
         }
     }

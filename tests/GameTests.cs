@@ -24,19 +24,6 @@ namespace Tests
             mEngine.StartGame();
         }
 
-        private Color Pixel(int pX, int pY)
-        {
-            return mEngine.Run(() =>
-            {
-                // Read from the back buffer, which still holds the last frame after the swap here
-                // (Mesa), in window coordinates (y up).
-                byte[] rgb = new byte[3];
-                GL.ReadBuffer(ReadBufferMode.Back);
-                GL.ReadPixels(pX, 600 - 1 - pY, 1, 1, PixelFormat.Rgb, PixelType.UnsignedByte, rgb);
-                return Color.FromArgb(rgb[0], rgb[1], rgb[2]);
-            });
-        }
-
         private bool SceneEnabled(string pName)
         {
             return mEngine.Run(() => GameEngine.SceneManager[pName] != null && GameEngine.SceneManager[pName].Enabled);
@@ -64,12 +51,12 @@ namespace Tests
         {
             mEngine.Step(500);
             Assert.True(SceneEnabled("Loading"));
-            Assert.Equal(Color.FromArgb(0x1a, 0x3a, 0x6b), Pixel(400, 300));   // logo.png
+            Assert.Equal(Color.FromArgb(0x1a, 0x3a, 0x6b), mEngine.Pixel(400, 300));   // logo.png
 
             mEngine.Step(3000);
             Assert.False(SceneEnabled("Loading"));
             Assert.True(SceneEnabled("MainMenu"));
-            Assert.Equal(Color.FromArgb(0x7a, 0x4a, 0x21), Pixel(2 * 32 + 10, 7 * 32 + 10));   // bench.png
+            Assert.Equal(Color.FromArgb(0x7a, 0x4a, 0x21), mEngine.Pixel(2 * 32 + 10, 7 * 32 + 10));   // bench.png
         }
 
         [Fact]
@@ -114,7 +101,7 @@ namespace Tests
             }
             Assert.Equal(10000, level0.Score);
             mEngine.Step(100);
-            Assert.Equal(Color.Gold.ToArgb(), Pixel(400, 400).ToArgb());   // the result box: "paepstlich!"
+            Assert.Equal(Color.Gold.ToArgb(), mEngine.Pixel(400, 400).ToArgb());   // the result box: "paepstlich!"
 
             mEngine.Press("Return", "space");
             Level level1 = CurrentLevel();
@@ -124,7 +111,7 @@ namespace Tests
             mEngine.Step(25000, 100);
             Assert.True(level1.Benches.SelectMany(bench => bench.Believers).All(believer => believer.Left));
             Assert.True(level1.Lost);
-            Assert.Equal(Color.Red.ToArgb(), Pixel(400, 400).ToArgb());   // "ketzerisch!"
+            Assert.Equal(Color.Red.ToArgb(), mEngine.Pixel(400, 400).ToArgb());   // "ketzerisch!"
 
             mEngine.Press("Return");
             Assert.IsType<Level1>(CurrentLevel());

@@ -57,8 +57,8 @@ namespace Tests
                 ClosedCAVE.Interface.Graphics.DrawPopup("Eins zwei drei vier fuenf sechs sieben acht", 100, 100, 300, 300);
                 return DarkRowsInside(110, 110, 280, 280);
             });
-            Assert.Equal(Color.Black.ToArgb(), Pixel(102, 102));
-            Assert.Equal(Color.Thistle.ToArgb(), Pixel(390, 390));
+            Assert.Equal(Color.Black.ToArgb(), mEngine.Pixel(102, 102).ToArgb());
+            Assert.Equal(Color.Thistle.ToArgb(), mEngine.Pixel(390, 390).ToArgb());
             Assert.True(textRows > 100, "the text goes on over several lines: " + textRows);
         }
 
@@ -80,17 +80,6 @@ namespace Tests
                 }
             }
             return rows;
-        }
-
-        private int Pixel(int pX, int pY)
-        {
-            return mEngine.Run(() =>
-            {
-                byte[] rgb = new byte[3];
-                GL.ReadBuffer(ReadBufferMode.Back);
-                GL.ReadPixels(pX, 600 - 1 - pY, 1, 1, PixelFormat.Rgb, PixelType.UnsignedByte, rgb);
-                return Color.FromArgb(rgb[0], rgb[1], rgb[2]).ToArgb();
-            });
         }
     }
 }

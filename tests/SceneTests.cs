@@ -167,9 +167,9 @@ namespace Tests
                 // Uncoloured, after the coloured calls have restored the drawing colour.
                 graphics.DrawSprite("logo.png", 600, 100, 10, 100, 100);
             });
-            Assert.Equal(Color.Gold.ToArgb(), Pixel(150, 150).ToArgb());
-            Assert.Equal(Color.Red.ToArgb(), Pixel(490, 150).ToArgb());
-            Assert.Equal(Color.FromArgb(26, 58, 107).ToArgb(), Pixel(650, 150).ToArgb());
+            Assert.Equal(Color.Gold.ToArgb(), mEngine.Pixel(150, 150).ToArgb());
+            Assert.Equal(Color.Red.ToArgb(), mEngine.Pixel(490, 150).ToArgb());
+            Assert.Equal(Color.FromArgb(26, 58, 107).ToArgb(), mEngine.Pixel(650, 150).ToArgb());
         }
 
         [Fact]
@@ -179,11 +179,11 @@ namespace Tests
             mEngine.Step(20);
             // The player sits at (-200, 0) of a 1280x1024 layer drawn 960x768 in the middle of the
             // window: under the 2D camera left of the centre, under the 3D camera at it.
-            Assert.Equal(Color.OrangeRed.ToArgb(), Pixel(362, 384).ToArgb());
-            Assert.Equal(Color.SteelBlue.ToArgb(), Pixel(512, 600).ToArgb());
+            Assert.Equal(Color.OrangeRed.ToArgb(), mEngine.Pixel(362, 384).ToArgb());
+            Assert.Equal(Color.SteelBlue.ToArgb(), mEngine.Pixel(512, 600).ToArgb());
 
             mEngine.Press("c");
-            Assert.Equal(Color.OrangeRed.ToArgb(), Pixel(512, 384).ToArgb());
+            Assert.Equal(Color.OrangeRed.ToArgb(), mEngine.Pixel(512, 384).ToArgb());
         }
 
         [Fact]
@@ -207,18 +207,6 @@ namespace Tests
             EngineThread.Xdotool("click 1");
             Thread.Sleep(100);
             mEngine.Step(40);
-        }
-
-        private Color Pixel(int pX, int pY)
-        {
-            // The back buffer still holds the last frame (Mesa), in window coordinates (y up).
-            return mEngine.Run(() =>
-            {
-                byte[] rgb = new byte[3];
-                GL.ReadBuffer(ReadBufferMode.Back);
-                GL.ReadPixels(pX, 768 - 1 - pY, 1, 1, PixelFormat.Rgb, PixelType.UnsignedByte, rgb);
-                return Color.FromArgb(rgb[0], rgb[1], rgb[2]);
-            });
         }
     }
 }

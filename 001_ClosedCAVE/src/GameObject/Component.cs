@@ -42,7 +42,7 @@ namespace ClosedCAVE.GameObject
             Enabled = false;
         }
 
-        public void OnUpdate(int pDeltaTime)
+        public virtual void OnUpdate(int pDeltaTime)
         {
         }
 

@@ -10,6 +10,7 @@ using ClosedCAVE.Helper.Math;
 using ClosedCAVE.Resources;
 using Example;
 using OpenTK.Graphics.OpenGL;
+using Tao.FreeType;
 using Xunit;
 
 namespace Tests
@@ -65,6 +66,12 @@ namespace Tests
             Assert.InRange(InkRows(tRaster['p'], 24).Last(), 24 - 4, 24 - 1);
             // The no-break space has a glyph without pixels.
             Assert.Empty(InkRows(tRaster['\u00A0'], 24));
+
+            // A scalable font has no fixed bitmap sizes.
+            IntPtr tFacePtr;
+            FT_FaceRec tFace = FreeTypeLib.NewMemoryFace(tArchive.LoadResource("DejaVuSans.ttf").Buffer, out tFacePtr);
+            Assert.Equal(0, FreeTypeLib.GetAvailableSizes(tFace).height);
+            FreeTypeLib.DisposeFace(tFacePtr);
         }
 
         [Fact]

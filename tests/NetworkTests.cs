@@ -62,6 +62,9 @@ namespace Tests
             Assert.True(server.Send(Encoding.ASCII.GetBytes("hello client")));
             Assert.True(atClient.TryTake(out message, TIMEOUT));
             Assert.Equal("hello client", Encoding.ASCII.GetString(message));
+            // A message longer than its one-byte length allows is refused, not cut.
+            Assert.False(client.Send(new byte[300]));
+            Assert.False(server.Send(new byte[300]));
 
             // The client's loop sees its flag; the server sees the closed connection by itself.
             client.DisposeThread();
@@ -85,6 +88,12 @@ namespace Tests
             Connect(out server, out client);
             client.DisposeThread();
             Assert.True(Ended(server));
+
+            // A server that no client reached stops as well.
+            NetworkManager idle = new NetworkManager();
+            idle.Start(IP, true);
+            idle.NetworkEngine.DisposeThread();
+            Assert.True(Ended(idle.NetworkEngine));
         }
 
         [Fact]

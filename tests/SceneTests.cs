@@ -162,12 +162,16 @@ namespace Tests
                 GL.Ortho(0, 1024, 768, 0, -100, 100);
                 GL.MatrixMode(MatrixMode.Modelview);
                 GL.LoadIdentity();
+                // An opaque glyph cell; then an invisible sprite, which must not hide the rectangle.
+                graphics.Write("a", 700, 300, 10, "white_px", 50, Color.Gold);
+                graphics.DrawSprite("white_px.png", 100, 100, 20, 100, 100, Color.Transparent);
                 graphics.DrawRect(100, 100, 200, 200, 10, Color.Gold);
                 graphics.DrawLine(300, 150.5f, 500, 150.5f, 10, Color.Red);
                 // Uncoloured, after the coloured calls have restored the drawing colour.
                 graphics.DrawSprite("logo.png", 600, 100, 10, 100, 100);
             });
             Assert.Equal(Color.Gold.ToArgb(), mEngine.Pixel(150, 150).ToArgb());
+            Assert.Equal(Color.Gold.ToArgb(), mEngine.Pixel(720, 320).ToArgb());
             Assert.Equal(Color.Red.ToArgb(), mEngine.Pixel(490, 150).ToArgb());
             Assert.Equal(Color.FromArgb(26, 58, 107).ToArgb(), mEngine.Pixel(650, 150).ToArgb());
         }

@@ -128,6 +128,36 @@ namespace Tests
         }
 
         [Fact]
+        public void AMenuComesBackAtItsFirstLevelAndGivesUpOnLockedEntries()
+        {
+            UIMenuEntry tFirst = null, tSecond = null;
+            var tMenu = new UIMenu();
+            mEngine.Run(() =>
+            {
+                tFirst = new UIMenuEntry("First", 0, 1);
+                tSecond = new UIMenuEntry("Second", 1, 0);
+                var tRoot = new UIRoot();
+                tRoot.OnCreate(Logic);
+                tMenu.OnCreate(Logic);
+                tMenu.AddMenuEntry(tFirst);
+                tMenu.AddMenuEntry(tSecond);
+                tRoot.AddChild(tMenu);
+                View.UI.SetUI(tRoot);
+            });
+
+            // Submitted to the second level, then disabled and enabled: the first level is back.
+            Queue(InputEvents.ENTER_KEY_PRESSED, KeyCode.Enter);
+            Assert.False(tFirst.Enabled);
+            mEngine.Run(() => { tMenu.Disable(); tMenu.Enable(); });
+            Assert.True(tFirst.Enabled);
+
+            // With every entry of the level locked, Up gives up as Down does.
+            tFirst.Lock();
+            Assert.IsType<ClosedCAVE.Exceptions.GameException>(
+                Assert.ThrowsAny<Exception>(() => Queue(InputEvents.ARROW_KEY_PRESSED, KeyCode.Up)).InnerException);
+        }
+
+        [Fact]
         public void ATextFieldTakesOnlyTheKeysItAllows()
         {
             var tField = new UITextField("Number:", 0, 0, false, true, false);

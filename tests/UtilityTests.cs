@@ -117,6 +117,7 @@ namespace Tests
         {
             PrimeNumberList.Init();
             Assert.False(PrimeNumberList.isPrime(1));
+            Assert.False(PrimeNumberList.isPrimeBruteForce(1));
             Assert.Equal(2, PrimeNumberList.getLowestPrimeGreaterEqualThan(1));
             Assert.Equal(101, PrimeNumberList.getLowestPrimeGreaterEqualThan(98));
             Assert.Equal(new[] { 2, 3, 5, 7, 11, 13 }, PrimeNumberList.Primes.Take(6));
@@ -168,6 +169,10 @@ namespace Tests
         {
             Log.d("UtilityTests", "written {0}", 42);
             mEngine.Step(20);
+            Assert.Single(File.ReadAllLines("log.txt"), pLine => pLine == "written 42");
+
+            // A logger made later keeps the lines written before.
+            LogFactory.GetLogger(typeof(LogFileTests));
             Assert.Single(File.ReadAllLines("log.txt"), pLine => pLine == "written 42");
         }
     }

@@ -164,8 +164,7 @@ namespace ClosedCAVE
 
 #region Init resources
             mResourceFile = ResourceFileFactory.CreateFromUri(@"zipresource:resources/textures.ira");
-            // Opened once here and kept open for the texture loader; nothing in this class closes
-            // it.
+            // Opened once here and kept open for the texture loader until OnUnload closes it.
             mResourceFile.Open();
 #endregion
 
@@ -295,6 +294,7 @@ namespace ClosedCAVE
             mRunning = false;
             if (mGameLogic != null)
                 mGameLogic.OnStop();
+            mResourceFile.Dispose();
 
             TriggerEvent(SystemEvents.GAME_STOPPED, null);
         }

@@ -80,10 +80,11 @@ namespace ClosedCAVE.Audio
 		//Brings the source state into the initial state and frees it
 		public void FreeSource(int pSource)
 		{
-			// Detaching the buffer and rewinding leave the source idle and empty before reuse. The
-			// pool is a stack, so this source is the next one handed out.
-			AL.Source(pSource, ALSourcei.Buffer, 0);
+			// Rewinding stops a playing or paused source, so its buffer can then be detached; this
+			// leaves the source idle and empty before reuse. The pool is a stack, so this source is
+			// the next one handed out.
 			AL.SourceRewind(pSource);
+			AL.Source(pSource, ALSourcei.Buffer, 0);
 			mSourcePool.Push(pSource);
 		}
 

@@ -462,10 +462,10 @@ namespace ClosedCAVE.Graphic
             float V2 = V + pSize;
 
             // Blending is turned off for this text. The alpha test at 0.5 alone decides which
-            // texels are kept: those with alpha at or below 0.5 pass.
+            // texels are kept: those with alpha above 0.5, the glyphs, pass.
             GL.Disable(EnableCap.Blend);
             GL.Enable(EnableCap.AlphaTest);
-            GL.AlphaFunc(AlphaFunction.Lequal, 0.5f);
+            GL.AlphaFunc(AlphaFunction.Greater, 0.5f);
 
 
             int offset = 0;
@@ -530,9 +530,9 @@ namespace ClosedCAVE.Graphic
 
             }
 
-            // The alpha test is switched off here rather than restored. Later draws in this frame
-            // therefore keep texels with zero alpha until BeforRenderFrame runs again.
-            GL.Disable(EnableCap.AlphaTest);
+            // Blending and the frame's alpha test (BeforRenderFrame) are restored for later draws.
+            GL.Enable(EnableCap.Blend);
+            GL.AlphaFunc(AlphaFunction.Greater, 0.0f);
         }
         #endregion
 

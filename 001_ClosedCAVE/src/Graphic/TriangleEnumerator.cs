@@ -19,6 +19,7 @@ namespace ClosedCAVE.Graphic
         {
             mIndices = pIndices;
             mMode = pMode;
+            mTriangleIdx = 0;
             switch (mMode)
             {
                 case BeginMode.Triangles:
@@ -96,7 +97,7 @@ namespace ClosedCAVE.Graphic
             }
         }
         /// <summary>
-        /// Restarts at the per-mode start offset set by Init; the triangle counter is left unchanged.
+        /// Restarts at the per-mode start offset set by Init, with the triangle counter.
         /// </summary>
         public void Reset()
         {

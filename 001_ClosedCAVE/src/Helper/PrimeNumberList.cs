@@ -55,7 +55,8 @@ namespace ClosedCAVE.Helper {
         /// <param name="n">Number to test.</param>
         /// <returns>True if the number is prime.</returns>
         public static bool isPrimeBruteForce(int n) {
-            // Returns true for 0, 1 and negative numbers, because the loop never runs for them.
+            // 0, 1 and negative numbers are no primes.
+            if (n < 2) return false;
             for (int i = 2; i <= n / 2; i++)
                 if (n % i == 0) return false;
             return true;

@@ -104,8 +104,8 @@ namespace ClosedCAVE.Helper {
 
             do {
                 // Adds the skip modulo the prime. This cycles through all residues, as skip is no
-                // multiple of the prime.
-                mCurrentIndex += mSkip;
+                // multiple of the prime; the skip is reduced first, so the sum can not overflow.
+                mCurrentIndex += mSkip % mPrim;
                 // Values of e and above are skipped, so every value returned lies in [0, e).
                 mCurrentIndex %= mPrim;
             } while (mCurrentIndex >= mElementCount);

@@ -22,7 +22,7 @@ namespace ClosedCAVE.Helper {
         /// <summary>
         /// The number of ticks per millisecond for this instances frequency.
         /// </summary>
-        private long mMillisFrequency;
+        private double mMillisFrequency;
 
         /// <summary>
         /// Boolean indicating whether milliseconds are supported by this instance.
@@ -32,7 +32,7 @@ namespace ClosedCAVE.Helper {
         /// <summary>
         /// The number of ticks per microsecond for this instances frequency.
         /// </summary>
-        private long mMicrosFrequency;
+        private double mMicrosFrequency;
 
         /// <summary>
         /// Boolean indicating whether microseconds are supported by this instance.
@@ -42,7 +42,7 @@ namespace ClosedCAVE.Helper {
         /// <summary>
         /// The number of ticks per nanosecond for this instances frequency.
         /// </summary>
-        private long mNanosFrequency;
+        private double mNanosFrequency;
 
         /// <summary>
         /// Boolean indicating whether nanoseconds are supported by this instance.
@@ -86,14 +86,14 @@ namespace ClosedCAVE.Helper {
             }
 
             // Each unit counts as supported only when at least one tick falls inside it. At
-            // 3,000,000 Hz micros use 3 ticks each, and nanos round down to 0, so they are not
+            // 3,579,545 Hz micros use 3.579545 ticks each, and nanos 0.0036, so they are not
             // supported.
-            mMillisFrequency = mFrequency / 1000L;
-            mMillisSupported = mMillisFrequency > 0;
-            mMicrosFrequency = mFrequency / 1000000L;
-            mMicrosSupported = mMicrosFrequency > 0;
-            mNanosFrequency = mFrequency / 1000000000L;
-            mNanosSupported = mNanosFrequency > 0;
+            mMillisFrequency = mFrequency / 1000.0;
+            mMillisSupported = mMillisFrequency >= 1;
+            mMicrosFrequency = mFrequency / 1000000.0;
+            mMicrosSupported = mMicrosFrequency >= 1;
+            mNanosFrequency = mFrequency / 1000000000.0;
+            mNanosSupported = mNanosFrequency >= 1;
         }
 
         /// <summary>
@@ -125,7 +125,7 @@ namespace ClosedCAVE.Helper {
         public long ElapsedMillis {
             get {
                 if (mMillisSupported) {
-                    return ElapsedTicks / mMillisFrequency;
+                    return (long)(ElapsedTicks / mMillisFrequency);
                 }
 
                 // Used only below 1000 Hz, so the value goes up in steps of whole seconds.
@@ -136,7 +136,7 @@ namespace ClosedCAVE.Helper {
         public long ElapsedMicros {
             get {
                 if (mMicrosSupported) {
-                    return ElapsedTicks / mMicrosFrequency;
+                    return (long)(ElapsedTicks / mMicrosFrequency);
                 }
 
                 return ElapsedMillis * 1000;
@@ -147,8 +147,8 @@ namespace ClosedCAVE.Helper {
             get {
                 // Falls back to microseconds times 1000, which is only accurate to the
                 // microsecond.
-                if (mNanosFrequency > 0) {
-                    return ElapsedTicks / mNanosFrequency;
+                if (mNanosSupported) {
+                    return (long)(ElapsedTicks / mNanosFrequency);
                 }
 
                 return ElapsedMicros * 1000;

@@ -85,7 +85,7 @@ namespace ClosedCAVE.Interface
 
         public virtual void RenderLabel()
         {
-            Graphics.DrawSprite(mImgPath, 0, 0, Width, Height, Color.White);
+            Graphics.DrawSprite(mImgPath, 0, 0, Width, Height, mColor);
         }
 
         public virtual void Enable()
@@ -116,10 +116,9 @@ namespace ClosedCAVE.Interface
 
             foreach (ILabel _Element in mElementsMouseOver)
             {
-                // Leaving is tested with strict comparisons, while entering below uses inclusive
-                // ones, so a point exactly on an edge counts as inside for entering but outside
-                // for staying.
-                if (_Element.X >= pX || _Element.X + _Element.Width <= pX || _Element.Y >= pY || _Element.Y + _Element.Height <= pY)
+                // Leaving is the opposite of the inclusive test for entering below, so a point
+                // exactly on an edge counts as inside for both.
+                if (_Element.X > pX || _Element.X + _Element.Width < pX || _Element.Y > pY || _Element.Y + _Element.Height < pY)
                 {
                     _Element.OnMouseLeft(pX - _Element.X, pY - _Element.Y);
                     // Removal is deferred to the end because the hover list cannot be changed
@@ -149,8 +148,7 @@ namespace ClosedCAVE.Interface
             }
 
 
-            // An element both inside and in the leave list (an edge point) is first kept by the
-            // check above, then removed here, so it will receive enter again on the next move.
+            // Elements in the leave list are outside, so none of them was entered again above.
             foreach(ILabel _Element in _MouseNotOverAnymore)
             {
                 mElementsMouseOver.Remove(_Element);

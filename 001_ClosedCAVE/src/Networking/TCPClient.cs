@@ -105,7 +105,8 @@ namespace ClosedCAVE.Networking
 
         public bool Send(byte[] message)
         {
-            if (!ThreadIsRunning)
+            // The length prefix is one byte, so a longer message can not be framed.
+            if (!ThreadIsRunning || message.Length > 255)
             {
                 return false;
             }
@@ -125,9 +126,8 @@ namespace ClosedCAVE.Networking
                 }
                 catch (Exception)
                 {
+                    return false;
                 }
-                // Write errors are swallowed, so true means only that the receive loop was
-                // running.
                 return true;
             }
         }

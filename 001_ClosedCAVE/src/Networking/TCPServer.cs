@@ -54,7 +54,16 @@ namespace ClosedCAVE.Networking
         public static void Service()
         {
             // Blocks until one client connects; no further clients are ever accepted.
-            Socket soc = listener.AcceptSocket();
+            Socket soc;
+            try
+            {
+                soc = listener.AcceptSocket();
+            }
+            catch (SocketException)
+            {
+                // DisposeThread stopped the listener before a client connected.
+                return;
+            }
             networkStream = new NetworkStream(soc);
             ThreadIsRunning = true;
             while (ThreadIsRunning)
@@ -107,11 +116,10 @@ namespace ClosedCAVE.Networking
 
         public bool Send(byte[] message)
         {
-            // Returns false until a client has connected and after the loop has ended.
-            if (ThreadIsRunning)
+            // Returns false until a client has connected, after the loop has ended, for a message
+            // longer than the one-byte length allows and when the write fails.
+            if (ThreadIsRunning && message.Length <= 255)
             {
-                // The cast keeps only the low 8 bits, so a 300-byte message is sent as 44 bytes
-                // with length 44.
                 byte length = (byte)message.Length;
                 byte[] buffer = new byte[length + 1];
                 buffer[0] = length;
@@ -121,7 +129,7 @@ namespace ClosedCAVE.Networking
                 {
                     networkStream.Write(buffer, 0, buffer.Length);
                 }
-                catch (Exception) { }
+                catch (Exception) { return false; }
                 return true;
             }
             else
@@ -131,11 +139,13 @@ namespace ClosedCAVE.Networking
         }
 
         /// <summary>
-        /// Only sets the flag; the thread notices it within 10 ms, closes the connection and exits.
+        /// Stops the listener, which ends a thread still waiting for its client, and sets the flag;
+        /// a connected thread notices it within 10 ms, closes the connection and exits.
         /// </summary>
         public void DisposeThread()
         {
             ThreadIsRunning = false;
+            listener.Stop();
         }
     }
 }

@@ -116,6 +116,8 @@ namespace ClosedCAVE.Scene
         {
             if (SceneExists(pSceneName))
                 mScenes.RemoveAll(scene => scene.SceneName == pSceneName);
+            // A scene added but not yet joined is dropped as well.
+            mScenesToAdd.RemoveAll(scene => scene.SceneName == pSceneName);
         }
 
         public void EnableScene(string pSceneName)

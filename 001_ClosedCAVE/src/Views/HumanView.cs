@@ -106,6 +106,14 @@ namespace ClosedCAVE.Views {
 		}
 
 		/// <summary>
+		/// Gets called when the view is detached; it stops following the window's size
+		/// </summary>
+		public override void OnDetach() {
+			GameEngine.Instance.Window.Resize -= WindowResizeDelegate;
+			base.OnDetach();
+		}
+
+		/// <summary>
 		/// Initializes the view
 		/// </summary>
 		public override void OnInit() {

@@ -124,10 +124,15 @@ namespace ClosedCAVE.Graphic.UI
         }
         private void Previous()
         {
+            int counter = 0;
             do
             {
+                counter++;
+                // Gives up after 150 steps, as Next does.
+                if (counter > 150)
+                    throw new GameException("Error: Menu stuck in endless loop.");
                 // Adding Count before the modulo keeps the index non-negative when stepping back
-                // from 0. Unlike Next, this loop has no step limit.
+                // from 0.
                 Focus((FocussedID - 1 + MenuEntry.Count) % MenuEntry.Count);
             } while (!(MenuEntry[FocussedID].MenuLevel == mCurrentMenuLevel && !MenuEntry[FocussedID].IsLocked()));
         }
@@ -174,8 +179,8 @@ namespace ClosedCAVE.Graphic.UI
             // gives it back.
             FocussedID = 0;
             Focus(0);
-            // Entries on other levels are disabled, but entries on level 0 are not explicitly
-            // enabled here.
+            // Entries on other levels are disabled, and entries on level 0 that an earlier submit
+            // disabled are enabled again.
             foreach (UIMenuEntry entry in MenuEntry)
             {
                 if (entry.MenuLevel != mCurrentMenuLevel)
@@ -184,6 +189,8 @@ namespace ClosedCAVE.Graphic.UI
                     entry.Disable();
                     continue;
                 }
+                if (!entry.Enabled)
+                    entry.Enable();
             }
         }
         public override void Disable()

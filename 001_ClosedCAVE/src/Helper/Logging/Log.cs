@@ -22,13 +22,30 @@ namespace ClosedCAVE.Helper.Logging {
             }
         }
 
-        private static void AddToQueue(String pMsg) {
-            mLogQueue.Enqueue(pMsg);
+        /// <summary>
+        /// Like TextWriterLogger, a null format is queued as "null" and a format that does not
+        /// match its arguments as it is.
+        /// </summary>
+        private static void AddToQueue(String pFormat, object[] pArgs) {
+            String msg = "null";
+            if (pFormat != null) {
+                try {
+                    msg = String.Format(pFormat, pArgs);
+                } catch (FormatException) {
+                    msg = pFormat;
+                }
+            }
+            mLogQueue.Enqueue(msg);
         }
         /// <summary>
         /// Debug messages wait here until Update writes them to the file.
         /// </summary>
         private static Queue<String> mLogQueue = new Queue<string>();
+
+        /// <summary>
+        /// True once the first logger has emptied log.txt.
+        /// </summary>
+        private static bool sLogFileEmptied = false;
 
         /// <summary>
         /// Creating this logger runs the Log constructor, which empties log.txt.
@@ -44,9 +61,11 @@ namespace ClosedCAVE.Helper.Logging {
 
         protected Log(LogLevel pLevel) {
             mLevel = pLevel;
-            // Every new logger truncates log.txt, so creating one later discards lines already
-            // flushed.
-            File.WriteAllText("log.txt", String.Empty);
+            // Only the first logger truncates log.txt, so lines already flushed stay.
+            if (!sLogFileEmptied) {
+                File.WriteAllText("log.txt", String.Empty);
+                sLogFileEmptied = true;
+            }
         }
 
         public LogLevel Level {
@@ -68,9 +87,8 @@ namespace ClosedCAVE.Helper.Logging {
             if (mLevel <= LogLevel.Debug) {
                 Write(LogLevel.Debug, "", pFormat, pArgs);
             }
-            // The line is queued even when the level filters out console output. Format errors
-            // throw here, unlike in TextWriterLogger.
-            AddToQueue(String.Format(pFormat, pArgs));
+            // The line is queued even when the level filters out console output.
+            AddToQueue(pFormat, pArgs);
         }
 
         public void w(String pFormat, params object[] pArgs) {
@@ -102,7 +120,7 @@ namespace ClosedCAVE.Helper.Logging {
 
         public static void d(String pTag, String pFormat, params object[] pArgs) {
             sLog.Print(LogLevel.Debug, pTag, pFormat, pArgs);
-            AddToQueue(String.Format(pFormat, pArgs));
+            AddToQueue(pFormat, pArgs);
         }
 
         public static void w(String pTag, String pFormat, params object[] pArgs) {

@@ -11,8 +11,8 @@ namespace ClosedCAVE.Helper.Logging {
         /// <param name="pLogTag">Used to identify Log messages.</param>
         /// <returns>ILogger instance.</returns>
         public static ILog GetLogger(String pLogTag) {
-            // Each logger created this way truncates log.txt through the Log constructor and
-            // writes to the console at the Debug level.
+            // The first logger created truncates log.txt through the Log constructor; each writes
+            // to the console at the Debug level.
             return new TextWriterLogger(pLogTag, Console.Out, sLevel);
         }
 

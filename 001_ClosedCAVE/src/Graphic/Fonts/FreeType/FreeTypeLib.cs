@@ -96,8 +96,10 @@ namespace ClosedCAVE.Graphic.Fonts.FreeType
         {
             EnsureInitialization();
 
-            // Reads only the first entry of available_sizes; a face with no fixed sizes has no
-            // entry to read here.
+            // Reads only the first entry of available_sizes; a face with no fixed sizes (a scalable
+            // font) has none and gets an empty size.
+            if (pFaceRec.available_sizes == IntPtr.Zero)
+                return new FT_Bitmap_Size();
             return (FT_Bitmap_Size)Marshal.PtrToStructure(pFaceRec.available_sizes,
                                                           typeof(FT_Bitmap_Size));
         }

@@ -86,13 +86,15 @@ namespace Tests
         [Fact]
         public void ASermonFulfilsTheMatchingNeedsOnly()
         {
-            Level1 level = Started<Level1>();
+            // Level4 draws from sixteen sermons, so the preached slot mostly gets another one.
+            Level4 level = Started<Level4>();
             level.OnUpdate(2000);   // every seated believer has a need now
             Predigt sermon = level.ActivePrayers[0];
             List<Believer> believers = level.Benches.SelectMany(bench => bench.Believers).Where(b => !b.Left).ToList();
             List<Believer> matching = believers.Where(b => sermon.Needs.Contains(b.CurrentNeed)).ToList();
 
             Trigger(InputEvents.TYPEWRITER_KEY_PRESSED, KeyCode.Q);
+            Assert.Same(sermon, level.CurrentPrayer);
             Assert.All(matching, believer => Assert.Null(believer.CurrentNeed));
             Assert.All(believers.Except(matching), believer => Assert.NotNull(believer.CurrentNeed));
         }
@@ -150,6 +152,7 @@ namespace Tests
         public void TheEndlessLevelWrapsItsTimeAndCallsItsHereticsBack()
         {
             Level5 level = Started<Level5>();
+            Assert.True(level.Bronze < level.Silver && level.Silver < level.Gold);
             level.OnUpdate(2600);
             Assert.Contains(level.Heretics, h => h.Activated);
 

@@ -3,6 +3,7 @@ using System.Linq;
 using System.Reflection;
 using ClosedCAVE;
 using ClosedCAVE.GameObject;
+using Game;
 using Game.Gottesdienst;
 using Game.Levels;
 using OpenTK.Graphics.OpenGL;
@@ -138,6 +139,27 @@ namespace Tests
             mEngine.Run(() => GameEngine.EventManager.TriggerEvent(ClosedCAVE.Events.SystemEvents.CHANGE_GAME_STATE.EventType, "NextLevel"));
             Assert.True(SceneEnabled("MainMenu"));
             Assert.False(SceneEnabled("Game"));
+
+            // Enabled again, the game scene starts over.
+            mEngine.Run(() => GameEngine.SceneManager.EnableScene("Game"));
+            Assert.IsType<Level0>(CurrentLevel());
+        }
+
+        [Fact]
+        public void AScoreAtTheBronzeThresholdRepeatsTheLevel()
+        {
+            OpenMenu();
+            mEngine.Press("Return", "space");
+            Level level0 = CurrentLevel();
+            mEngine.Run(() =>
+            {
+                for (int i = 0; i < 4; i++)
+                    GameEngine.EventManager.TriggerEvent(GameEvents.HAPPY_BELIEVER.EventType, null);
+                level0.Score = level0.Bronze;
+            });
+            mEngine.Press("Return");
+            Assert.IsType<Level0>(CurrentLevel());
+            Assert.NotSame(level0, CurrentLevel());
         }
     }
 }

@@ -16,7 +16,8 @@ namespace Game
     public class GameScene : ClosedCAVE.Scene.Scene
     {
         /// <summary>
-        /// Index into Levels; it starts at zero and is only ever increased, by NextLevel.
+        /// Index into Levels; it starts at zero, is increased by NextLevel and goes back to zero
+        /// after the last level.
         /// </summary>
         private int mCurrentLevel;
         private List<string> Levels;
@@ -102,6 +103,7 @@ namespace Game
             // main menu instead of indexing past the list.
             if (mCurrentLevel >= Levels.Count)
             {
+                mCurrentLevel = 0;
                 EventManager.TriggerEvent(ClosedCAVE.Events.SystemEvents.CHANGE_GAME_STATE.EventType, "MainMenu");
             }
             else

@@ -154,13 +154,12 @@ namespace Game.Gottesdienst
 
             // Activate must come before the slot is replaced, since the slot still holds the
             // chosen sermon here.
-            ActivePrayers[pId].Activate();
+            CurrentPrayer = ActivePrayers[pId];
+            CurrentPrayer.Activate();
 
             Predigt activeTemp = GetNewPrayer(pId);
             ActivePrayers.RemoveAt(pId);
             ActivePrayers.Insert(pId, activeTemp);
-
-            CurrentPrayer = activeTemp;
         }
 
         private void OnPrayerFinished(int pEventType, object pEventData)

@@ -59,13 +59,13 @@ namespace Game.Interface
             // and ENTER either repeats the level or advances.
             if (mLevel.CurrentTime <= 0)
             {
-                if ((mLevel.Lost || mLevel.Score < mLevel.Bronze) && lKeyCode == KeyCode.Escape)
+                if ((mLevel.Lost || mLevel.Score <= mLevel.Bronze) && lKeyCode == KeyCode.Escape)
                 {
                     EventManager.TriggerEvent(ClosedCAVE.Events.SystemEvents.CHANGE_GAME_STATE.EventType, "MainMenu");
                 }
                 else if (lKeyCode == KeyCode.Enter)
                 {
-                    if (mLevel.Lost || mLevel.Score < mLevel.Bronze)
+                    if (mLevel.Lost || mLevel.Score <= mLevel.Bronze)
                         EventManager.TriggerEvent(ClosedCAVE.Events.SystemEvents.CHANGE_GAME_STATE.EventType, "RepeatLevel");
                     else
                         EventManager.TriggerEvent(ClosedCAVE.Events.SystemEvents.CHANGE_GAME_STATE.EventType, "NextLevel");
@@ -210,8 +210,8 @@ namespace Game.Interface
                 Graphics.DrawSprite("infoBox.png", 175, 175, 450, 240, lColor);
                 Writer.Write("Deine Predigt war " + lText, mTextFont, 190, 190);
                 Writer.Write("Score: " + mLevel.Score, mEndFont, 190, 225);
-                // The same test as OnKeyPressed: ENTER repeats a level lost or below bronze.
-                if(mLevel.Lost || mLevel.Score < mLevel.Bronze)
+                // The same test as OnKeyPressed: ENTER repeats a level lost or at or below bronze.
+                if(mLevel.Lost || mLevel.Score <= mLevel.Bronze)
                     Writer.Write("[ESCAPE] Beenden\n[ENTER] Erneut predigen", mTextFont, 190, 320);
                 else
                     Writer.Write("[ESCAPE] Beenden\n[ENTER] Naechster Gottesdienst", mTextFont, 190, 320);

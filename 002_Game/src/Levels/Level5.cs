@@ -16,7 +16,7 @@ namespace Game.Levels
 
             // These override the base medal defaults, which are set just before SetPatience is
             // called.
-            Gold = 10000;
+            Gold = 100000;
             Silver = 50000;
             Bronze = 10000;
 

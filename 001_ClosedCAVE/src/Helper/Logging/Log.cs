@@ -22,11 +22,16 @@ namespace ClosedCAVE.Helper.Logging {
             }
         }
 
+        private static void AddToQueue(String pMsg) {
+            mLogQueue.Enqueue(pMsg);
+        }
+
         /// <summary>
-        /// Like TextWriterLogger, a null format is queued as "null" and a format that does not
-        /// match its arguments as it is.
+        /// Formats a log line for the console and for log.txt alike: a null format gives "null",
+        /// and a format string that does not match its arguments is logged as it is, instead of
+        /// throwing.
         /// </summary>
-        private static void AddToQueue(String pFormat, object[] pArgs) {
+        protected static String Format(String pFormat, object[] pArgs) {
             String msg = "null";
             if (pFormat != null) {
                 try {
@@ -35,7 +40,7 @@ namespace ClosedCAVE.Helper.Logging {
                     msg = pFormat;
                 }
             }
-            mLogQueue.Enqueue(msg);
+            return msg;
         }
         /// <summary>
         /// Debug messages wait here until Update writes them to the file.
@@ -88,7 +93,7 @@ namespace ClosedCAVE.Helper.Logging {
                 Write(LogLevel.Debug, "", pFormat, pArgs);
             }
             // The line is queued even when the level filters out console output.
-            AddToQueue(pFormat, pArgs);
+            AddToQueue(Format(pFormat, pArgs));
         }
 
         public void w(String pFormat, params object[] pArgs) {
@@ -120,7 +125,7 @@ namespace ClosedCAVE.Helper.Logging {
 
         public static void d(String pTag, String pFormat, params object[] pArgs) {
             sLog.Print(LogLevel.Debug, pTag, pFormat, pArgs);
-            AddToQueue(pFormat, pArgs);
+            AddToQueue(Format(pFormat, pArgs));
         }
 
         public static void w(String pTag, String pFormat, params object[] pArgs) {

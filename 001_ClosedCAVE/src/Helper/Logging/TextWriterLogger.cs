@@ -18,18 +18,7 @@ namespace ClosedCAVE.Helper.Logging {
         }
 
         protected override void Write(LogLevel pLevel, String pTag, String pFormat, params object[] pArgs) {
-            String msg = null;
-            if (pFormat != null) {
-                try {
-                    // A format string that does not match its arguments is logged as it is,
-                    // instead of throwing.
-                    msg = String.Format(pFormat, pArgs);
-                } catch (FormatException) {
-                    msg = pFormat;
-                }
-            } else {
-                msg = "null";
-            }
+            String msg = Format(pFormat, pArgs);
             if (String.IsNullOrEmpty(pTag)) {
                 pTag = mLogTag;
             }

@@ -35,7 +35,7 @@ namespace ClosedCAVE.Graphic
 			GL.BindBuffer (BufferTarget.ArrayBuffer, mGLVertexBuffer);
 			
 			// allocate VRAM and copy vertex data
-			GL.BufferData (BufferTarget.ArrayBuffer, (IntPtr)(pPoints.Length * 20), pPoints, pHint);
+			GL.BufferData (BufferTarget.ArrayBuffer, (IntPtr)(pPoints.Length * GLPoint.SIZE), pPoints, pHint);
 			
 			GL.BindBuffer (BufferTarget.ArrayBuffer, 0);
 		}
@@ -64,8 +64,8 @@ namespace ClosedCAVE.Graphic
 			
 			GL.BindBuffer (BufferTarget.ArrayBuffer, mGLVertexBuffer);
 			
-			GL.TexCoordPointer (2, TexCoordPointerType.Float, 20, (IntPtr)0);
-			GL.VertexPointer (3, VertexPointerType.Float, 20, (IntPtr)8);
+			GL.TexCoordPointer (2, TexCoordPointerType.Float, GLPoint.SIZE, (IntPtr)0);
+			GL.VertexPointer (3, VertexPointerType.Float, GLPoint.SIZE, (IntPtr)8);
 			
 			GL.BindBuffer (BufferTarget.ElementArrayBuffer, mGLIndexBuffer);
 

@@ -36,7 +36,7 @@ namespace ClosedCAVE.Graphic
 			GL.BindBuffer (BufferTarget.ArrayBuffer, mGLVertexBuffer);
 			
 			// allocate VRAM and copy vertex data
-			GL.BufferData (BufferTarget.ArrayBuffer, (IntPtr)(pVertices.Length * 32), pVertices, pHint);
+			GL.BufferData (BufferTarget.ArrayBuffer, (IntPtr)(pVertices.Length * GLVertex.SIZE), pVertices, pHint);
 			
 			GL.BindBuffer (BufferTarget.ArrayBuffer, 0);
 		}
@@ -67,11 +67,11 @@ namespace ClosedCAVE.Graphic
 			
 			GL.BindBuffer (BufferTarget.ArrayBuffer, mGLVertexBuffer);
 			
-			GL.TexCoordPointer (2, TexCoordPointerType.Float, 32, (IntPtr)0);
-			GL.NormalPointer (NormalPointerType.Float, 32, (IntPtr)8);
+			GL.TexCoordPointer (2, TexCoordPointerType.Float, GLVertex.SIZE, (IntPtr)0);
+			GL.NormalPointer (NormalPointerType.Float, GLVertex.SIZE, (IntPtr)8);
 			// The position offset of 20 follows the 8 bytes of texture coordinates and the 12
 			// bytes of the normal.
-			GL.VertexPointer (3, VertexPointerType.Float, 32, (IntPtr)20);
+			GL.VertexPointer (3, VertexPointerType.Float, GLVertex.SIZE, (IntPtr)20);
 			
 			GL.BindBuffer (BufferTarget.ElementArrayBuffer, mGLIndexBuffer);
 

@@ -100,8 +100,6 @@ namespace ClosedCAVE.Graphic
             // used for the writing process
             Vector3F WritingPos = new Vector3F(pPos);
 
-            int lastPos = pIndex + pLength;
-
             for (int i = pIndex; i < pIndex + pLength; i++)
             {
                 char currChar = pMessage[i];
@@ -180,12 +178,12 @@ namespace ClosedCAVE.Graphic
                 {
                     if (lastSpace == 0)
                     {
-                        pMessage = pMessage.Insert(i, '\n' + "");
+                        pMessage = pMessage.Insert(i, "\n");
                         currLength = 0;
                     }
                     else // split string at last space, which becomes the line break
                     {
-                        pMessage = pMessage.Remove(lastSpace, 1).Insert(lastSpace, '\n' + "");
+                        pMessage = pMessage.Remove(lastSpace, 1).Insert(lastSpace, "\n");
                         i = lastSpace;
                         lastSpace = 0;
 
@@ -471,7 +469,7 @@ namespace ClosedCAVE.Graphic
             int offset = 0;
             // Each character's position in this string picks its cell in the sheet. The run of
             // spaces only keeps the cells that follow them aligned.
-            string des = "abcdefghijklmnopqrstuvwxyz0123456789.,_|[]()    ABCDEFGHIJKLMNOPQRSTUVWXYZ";
+            string sheetChars = "abcdefghijklmnopqrstuvwxyz0123456789.,_|[]()    ABCDEFGHIJKLMNOPQRSTUVWXYZ";
             for (int i = 0; i < pMessage.Length; i++)
             {
                 char actualchar = pMessage[i];
@@ -487,15 +485,15 @@ namespace ClosedCAVE.Graphic
                 float maxY = 3072;
 
                 // Spaces and characters not in the list leave a pSize gap and draw nothing.
-                if (actualchar == ' ' || !des.Contains(actualchar.ToString()))
+                if (actualchar == ' ' || !sheetChars.Contains(actualchar.ToString()))
                 {
                     offset += (int)pSize;
                 }
                 else
                 {
-                    for (int u = 0; u < des.Length; u++)
+                    for (int u = 0; u < sheetChars.Length; u++)
                     {
-                        if (des[u] == actualchar)
+                        if (sheetChars[u] == actualchar)
                         {
                             // For example, index 49 gives x = (49/48)*64 = 64 and y = (49%48)*64 =
                             // 64.

@@ -112,7 +112,7 @@ namespace ClosedCAVE.Graphic
 			ViewportYPx = (pWindowHeightPx / 2) - (ViewportHeightPx / 2);
 			
 			ViewportX = (ViewportXPx * WindowWidth) / View.WindowWidthPx; // View.WindowWidthPx is WindowWidth without multiplier, that's the reason why we use ViewportXPx
-			ViewportY = (ViewportYPx * WindowHeight) / View.WindowHeightPx; // View.WindowHeightPx is WindowHeight without multiplier, that's the reason why we use ViewportXPx
+			ViewportY = (ViewportYPx * WindowHeight) / View.WindowHeightPx; // View.WindowHeightPx is WindowHeight without multiplier, that's the reason why we use ViewportYPx
 		}
 
 		// The Viewport is setup here, should be overriden by 3DLayer which has its own Viewport setup, so that it's not needed

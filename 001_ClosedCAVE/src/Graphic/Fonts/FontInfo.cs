@@ -10,8 +10,7 @@ namespace ClosedCAVE.Graphic.Fonts
         private string mResourceID;
 
         /// <summary>
-        /// Public fields duplicating the properties below; the renderer reads mCharSizePt directly,
-        /// so both paths must stay in sync.
+        /// Public backing fields of the properties below; FreeTypeFont reads mCharSizePt directly.
         /// </summary>
         public int mLineHeightPx;
         public int mCharSizePt;

@@ -75,7 +75,6 @@ namespace ClosedCAVE.Graphic.Fonts
 				// The share of the fonts queued so far that are loaded, e.g. 1 of 2 gives 0.5.
 				mLoadedCount++;
 				Progress = (float)mLoadedCount / (mLoadedCount + mLoadingQueue.Count);
-				// This passes true, so the font just registered is what gets returned.
 				TextureFont _textureFont = mTextureFontLoader.GetTextureFont(_fontInfo.FontID, true);
 				
 				GameEngine.Instance.QueueEvent(GraphicEvents.TEXTURE_FONT_LOADED, _textureFont);

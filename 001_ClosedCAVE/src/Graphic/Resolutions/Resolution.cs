@@ -8,7 +8,7 @@ namespace ClosedCAVE.Graphic.Resolutions {
     /// shape.
     /// </summary>
     public abstract class Resolution : IResolution {
-        protected Dictionary<String, Vector3F> dic = new Dictionary<String, Vector3F>();
+        protected Dictionary<String, Vector3F> mActorPositions = new Dictionary<String, Vector3F>();
         public abstract Vector3F GetActorPosition(String name);
         public abstract void SetActorPosition(String name, Vector3F pos);
 

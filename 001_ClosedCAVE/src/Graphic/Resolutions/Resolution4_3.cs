@@ -8,11 +8,11 @@ namespace ClosedCAVE.Graphic.Resolutions {
     public class Resolution4_3 : Resolution {
 
         public override Vector3F GetActorPosition(string name) {
-            return dic[name];
+            return mActorPositions[name];
         }
 
         public override void SetActorPosition(string name, Vector3F pos) {
-            dic[name] = pos;
+            mActorPositions[name] = pos;
         }
     }
 }

@@ -19,7 +19,7 @@ namespace ClosedCAVE.Graphic.Scene
         private Vector4F mMoveOrigin;
         private Vector4F mMoveTarget;
 
-        private OpenTK.Vector3 mNormal = new OpenTK.Vector3(1,1,0);
+        private OpenTK.Vector3 mUp = new OpenTK.Vector3(1,1,0);
         private OpenTK.Vector3 mPosition = new OpenTK.Vector3(1300,550,-15);
         private OpenTK.Vector3 mLookAt = new OpenTK.Vector3(-1,-1,0);
 
@@ -45,8 +45,8 @@ namespace ClosedCAVE.Graphic.Scene
             Resize(pFullWidth, pFullHeight);
 
             // LookAt builds the view from the mPosition field shadowing the base Position, using
-            // mNormal as the up vector.
-            var view = OpenTK.Matrix4.LookAt(mPosition, mLookAt, mNormal);
+            // mUp as the up vector.
+            var view = OpenTK.Matrix4.LookAt(mPosition, mLookAt, mUp);
             // The OpenTK matrix is copied element by element into the engine's Matrix4F in the
             // same row order.
             var viewAlt = new Matrix4F(view.M11, view.M12, view.M13, view.M14,
@@ -87,7 +87,7 @@ namespace ClosedCAVE.Graphic.Scene
             // once.
             mLookAt = pLookAt;
 
-            var view = OpenTK.Matrix4.LookAt(mPosition, mLookAt, mNormal);
+            var view = OpenTK.Matrix4.LookAt(mPosition, mLookAt, mUp);
             var viewAlt = new Matrix4F(view.M11, view.M12, view.M13, view.M14,
                                       view.M21, view.M22, view.M23, view.M24,
                                       view.M31, view.M32, view.M33, view.M34,
@@ -136,7 +136,7 @@ namespace ClosedCAVE.Graphic.Scene
             mPosition.Y += pDelta.Y;
             mPosition.Z += pDelta.Z;
 
-            var view = OpenTK.Matrix4.LookAt(mPosition, mLookAt, mNormal);
+            var view = OpenTK.Matrix4.LookAt(mPosition, mLookAt, mUp);
             var viewAlt = new Matrix4F(view.M11, view.M12, view.M13, view.M14,
                                       view.M21, view.M22, view.M23, view.M24,
                                       view.M31, view.M32, view.M33, view.M34,

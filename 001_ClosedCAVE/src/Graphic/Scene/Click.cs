@@ -3,9 +3,6 @@ namespace ClosedCAVE.Graphic.Scene {
     /// Mouse buttons that can click on a scene node
     /// </summary>
     internal enum Click {
-        /// <summary>
-        /// Internal, so it is visible only in this assembly.
-        /// </summary>
         Left,
         Right,
         Middle

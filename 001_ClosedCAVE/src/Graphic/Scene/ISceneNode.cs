@@ -31,7 +31,7 @@ namespace ClosedCAVE.Graphic.Scene {
         Matrix4F GetToWorldTransform();
         Matrix4F GetFromWorldTransform();
         // SetMethods
-        void SetToWorldTransform(Matrix4F pModelView);
+        void SetToWorldTransform(Matrix4F pToWorld);
         /// <summary>
         /// Takes both directions so the inverse need not be computed.
         /// </summary>

@@ -28,10 +28,6 @@ namespace ClosedCAVE.Graphic.Scene
 		
 		public delegate bool MouseEvent2D(ClosedCAVE.Input.MouseInputData pMouseInputData, bool pIntersects, int pScreenLayerX, int pScreenLayerY);
 		
-		/// <summary>
-		/// Invoking a multicast delegate directly only returns the last result,
-		/// so every handler is called here and the results are combined.
-		/// </summary>
 		public event MouseEvent2D MouseEntered;
 		public event MouseEvent2D MouseLeft;
 		public event MouseEvent2D MouseLeftPressed;
@@ -116,7 +112,7 @@ namespace ClosedCAVE.Graphic.Scene
 						// The cast to int and the non-negative check keep a press time ahead of
 						// the current time from counting as a click.
 						int lDelta = (int)(GameEngine.Instance.Time.ElapsedMillis - lPressTime);
-						if(lDelta >= 0 && lDelta < MAX_CLICK_DELTA)
+						if(lDelta >= MIN_CLICK_DELTA && lDelta < MAX_CLICK_DELTA)
 						{
 							if (pClickedCallback != null)
 							{

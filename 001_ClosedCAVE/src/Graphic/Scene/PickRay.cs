@@ -42,7 +42,7 @@ namespace ClosedCAVE.Graphic.Scene
 		/// <summary>
 		/// Call this before each new pick so that hits from earlier pointer positions are dropped.
 		/// </summary>
-		public virtual void Init( float pScreenX, float pScreenY)
+		public virtual void Init( float pNormalizedX, float pNormalizedY)
 		{
 			mIntersections.Reset();
 		}

@@ -30,8 +30,7 @@ namespace ClosedCAVE.Graphic.Scene
       RenderPasses = new RenderPassNode[(int)RenderPass.Count];
       for (var r = RenderPass.First; r < RenderPass.Count; r++)
       {
-        var index = (int)r;
-        RenderPasses[index] = RenderPassExtensions.CreateSceneNode(r);
+        RenderPasses[(int)r] = r.CreateSceneNode();
       }
     }
 
@@ -46,10 +45,8 @@ namespace ClosedCAVE.Graphic.Scene
 
     public override void AddChildNode(ISceneNode pNode)
     {
-      RenderPass index = pNode.RenderPass;
-      // The node is routed by its own RenderPass; a pass at or beyond Count, such as NotRendered
-      // if it is not lower, would be out of range.
-      RenderPasses[(int)index].AddChildNode(pNode);
+      // The node is routed by its own RenderPass; a pass at or beyond Count would be out of range.
+      RenderPasses[(int)pNode.RenderPass].AddChildNode(pNode);
     }
 
     public override Boolean RemoveChildNode(int pActorID)
@@ -65,19 +62,19 @@ namespace ClosedCAVE.Graphic.Scene
 
     public override Boolean Pick(SceneLayer pScene, PickRay pRayCast)
     {
-      Boolean intersections = false;
+      Boolean picked = false;
       // Passes from Hud onward are skipped, so they are neither picked nor drawn by the scene; all
       // passes before Hud are.
       var renderPassCount = (int)RenderPass.Hud;
       // Every pass before Hud is picked; no early exit, so all of them add intersections to the
       // ray.
-      for (int i = 0; i < renderPassCount; i++) //less than renderPasses.length
+      for (int i = 0; i < renderPassCount; i++)
       {
         RenderPassNode renderPass = RenderPasses[i];
         if (renderPass.Pick(pScene, pRayCast))
-          intersections = true;
+          picked = true;
       }
-      return intersections;
+      return picked;
     }
 
     public override void OnUpdate(int pTimeDeltaMs, long pTimeElapsedMs)

@@ -88,15 +88,8 @@ namespace ClosedCAVE.Graphic.Scene
       GL.MatrixMode(MatrixMode.Modelview);
       
       Matrix4F cameraTransform = Camera.GetFromWorldTransform();
-      Matrix4F t = cameraTransform;
-      var m4 = new OpenTK.Matrix4(
-        t.M11, t.M12, t.M13, t.M14, 
-        t.M21, t.M22, t.M23, t.M24,
-        t.M31, t.M32, t.M33, t.M34,
-        t.M41, t.M42, t.M43, t.M44);
 
       // Now every node will inherit the parent's transform and push it down the tree.
-      Matrix4F transform = Matrix4F.Identity;
       // Pushed here and popped in PostRender; the two must stay paired.
       PushAndSetMatrix(ref cameraTransform);
     }
@@ -119,9 +112,6 @@ namespace ClosedCAVE.Graphic.Scene
     public ISceneNode ProcessMouseInput(MouseInputData pMouseInputData)
     {
 
-      // Elapsed time is computed but not used afterwards.
-      var totalTime = GameEngine.Instance.Time.ElapsedMicros;
-
       // window -> layer input coordinates
       int mouseX = ToScreenLayerX(pMouseInputData.WindowX);
       int mouseY = ToScreenLayerY(pMouseInputData.WindowY);
@@ -132,8 +122,6 @@ namespace ClosedCAVE.Graphic.Scene
       // pick the root node, will result in the currentMouseInputRay generating a list of intersections,
       // if intersections are found during the pick. The input is passed from root to childnodes.
       Root.Pick(this, mCurrentMouseInputRay);
-
-      totalTime = GameEngine.Instance.Time.ElapsedMicros - totalTime;
 
       //get intersections from mouse input
       var currentIntersections = mCurrentMouseInputRay.Intersections;

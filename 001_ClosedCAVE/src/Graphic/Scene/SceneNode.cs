@@ -57,15 +57,15 @@ namespace ClosedCAVE.Graphic.Scene
 			return mToWorld;
 		}
 		
-		public void SetToWorldTransform (Matrix4F pModelView)
+		public void SetToWorldTransform (Matrix4F pToWorld)
 		{
-			mToWorld = pModelView;
+			mToWorld = pToWorld;
 		}
 		
-		public void SetToWorldTransform (Matrix4F pModelView, Matrix4F pViewModel)
+		public void SetToWorldTransform (Matrix4F pToWorld, Matrix4F pFromWorld)
 		{
-			mToWorld = pModelView;
-			mFromWorld = pViewModel;
+			mToWorld = pToWorld;
+			mFromWorld = pFromWorld;
 		}
 		
 		public abstract void AddChildNode (ISceneNode pNode);

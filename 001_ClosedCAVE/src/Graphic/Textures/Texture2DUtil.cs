@@ -56,9 +56,9 @@ namespace ClosedCAVE.Graphic.Textures {
         /// </summary>
         public static int CreateTextTexture(string pText, Font pFont, int pWidth, int pHeight) {
             // Create new Bitmap
-            Bitmap pBitmap = new Bitmap(pWidth, (int)(pHeight * 1.25f));
+            Bitmap bitmap = new Bitmap(pWidth, (int)(pHeight * 1.25f));
             // DrawString is a method of Graphics, so that Graphics G are needed
-            using (System.Drawing.Graphics g = System.Drawing.Graphics.FromImage(pBitmap)) {
+            using (System.Drawing.Graphics g = System.Drawing.Graphics.FromImage(bitmap)) {
                 // Background color
                 g.Clear(System.Drawing.Color.Transparent);
 
@@ -66,7 +66,7 @@ namespace ClosedCAVE.Graphic.Textures {
                 g.DrawString(pText, pFont, System.Drawing.Brushes.White, new PointF(0, -1 * pHeight / 4));
             }
             // CreateBitmapTexture disposes the bitmap, so no using block is needed here.
-            return CreateBitmapTexture(pBitmap);
+            return CreateBitmapTexture(bitmap);
         }
 
         /// <summary>

@@ -60,8 +60,8 @@ namespace ClosedCAVE.Graphic.Textures {
             // At least one texture loads per update, and a single slow load can run past the
             // budget, since time is only checked between loads.
             while (elapsed < mProcessIntervalMicros && mLoadingQueue.Count > 0) {
-                String pResourceID = mLoadingQueue.Dequeue();
-                TextureData texData = mTextureLoader.GetTexture(pResourceID);
+                String resourceID = mLoadingQueue.Dequeue();
+                TextureData texData = mTextureLoader.GetTexture(resourceID);
                 GameEngine.Instance.QueueEvent(GraphicEvents.TEXTURE_LOADED, texData);
                 elapsed = GameEngine.Instance.Time.ElapsedMicros - began;
             }

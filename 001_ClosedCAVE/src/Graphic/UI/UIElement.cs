@@ -364,7 +364,7 @@ namespace ClosedCAVE.Graphic.UI
         /// Elapsed time of the last left click or double click, used for the 1000 ms double-click
         /// window.
         /// </summary>
-        private long mLastDoubleClickDelta = 0L;
+        private long mLastClickTime = 0L;
 
         private bool mMouseOver = false;
         private bool mMouseLeftDown = false;
@@ -443,14 +443,14 @@ namespace ClosedCAVE.Graphic.UI
                                     // or double click was at most 1000 ms ago. For example, a
                                     // click at 5150 followed by another at 5900 gives a double
                                     // click. A second click at 6200 instead gives a plain click.
-                                    if (mLastDoubleClickDelta >= GameEngine.Instance.Time.ElapsedMillis - 1000L)
+                                    if (mLastClickTime >= GameEngine.Instance.Time.ElapsedMillis - 1000L)
                                         this.MouseDoubleClicked(this, pRelativeX, pRelativeY, pScreenLayerX, pScreenLayerY);
                                     else
                                         this.MouseLeftClicked(this, pRelativeX, pRelativeY, pScreenLayerX, pScreenLayerY);
                                     // The stamp is refreshed after plain and double clicks alike.
                                     // Each quick release within 1000 ms of the previous one is
                                     // therefore again a double click.
-                                    mLastDoubleClickDelta = GameEngine.Instance.Time.ElapsedMillis;
+                                    mLastClickTime = GameEngine.Instance.Time.ElapsedMillis;
                                 }
                             }
                         }

@@ -53,9 +53,9 @@ namespace ClosedCAVE.Graphic.UI
     public override void Render(UILayer pUILayer)
     {
       if (Width > 0)
-        pUILayer.Graphics.DrawText(new string(mText, 0, mLength), new Vector3F(0, 0, 0), mFontID, Width);
+        pUILayer.Graphics.DrawText(new string(mText, 0, mLength), Vector3F.ORIGIN, mFontID, Width);
       else
-        pUILayer.Graphics.DrawText(mText, new Vector3F(0, 0, 0), mFontID, 0, mLength);
+        pUILayer.Graphics.DrawText(mText, Vector3F.ORIGIN, mFontID, 0, mLength);
     }
 
     public void SetText(string pText)

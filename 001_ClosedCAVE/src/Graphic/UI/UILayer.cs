@@ -44,11 +44,11 @@ namespace ClosedCAVE.Graphic.UI
         /// Sets a UIRoot as the StartRoot and calls OnAdd,OnInit and OnPostInit
         /// </summary>
         /// <param name="pUIRoot">pUIRoot is the StartRoot</param>
-        public void SetUI(UIRoot pUIRoot, bool Init = true)
+        public void SetUI(UIRoot pUIRoot, bool pInit = true)
         {
             Root = pUIRoot;
             pUIRoot.OnAdd(this, null); //initialize elements
-            if (Init)
+            if (pInit)
             {
                 pUIRoot.OnInit(); //initialize graphics
                 pUIRoot.OnPostInit();
@@ -81,7 +81,7 @@ namespace ClosedCAVE.Graphic.UI
         public UIElement ProcessMouseInput(MouseInputData pMouse)
         {
             // Window coordinates are converted to layer coordinates before hit testing. The same
-            // point is passed twice, presumably once as a global and once as a local position.
+            // point is passed as both the relative and the screen-layer position.
             int x = ToScreenLayerX(pMouse.WindowX);
             int y = ToScreenLayerY(pMouse.WindowY);
             return Root.ProcessMouseInput(x, y, x, y, pMouse.LeftPressed, pMouse.MiddlePressed, pMouse.RightPressed, pMouse.Moved);

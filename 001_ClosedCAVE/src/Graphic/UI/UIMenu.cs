@@ -17,7 +17,7 @@ namespace ClosedCAVE.Graphic.UI
         /// </summary>
         public UIMenu() : base(10)
         {
-            MenuEntry = new List<UIMenuEntry>(10);
+            mMenuEntries = new List<UIMenuEntry>(10);
             // Vertical distance between entries of one level; each entry is placed 65 units below
             // the one before it.
             EntrySpacing = 65;
@@ -32,7 +32,7 @@ namespace ClosedCAVE.Graphic.UI
         public override void OnInit()
         {
             base.OnInit();
-            foreach (UIMenuEntry entry in MenuEntry)
+            foreach (UIMenuEntry entry in mMenuEntries)
             {
                 // Entries are kept in a separate list, not among the container's children, so they
                 // are created and initialised by hand here.
@@ -47,9 +47,9 @@ namespace ClosedCAVE.Graphic.UI
         /// </summary>
         public void AddMenuEntry(UIMenuEntry pMenuEntry)
         {
-            MenuEntry.Add(pMenuEntry);
+            mMenuEntries.Add(pMenuEntry);
             AdjustEntryPositions();
-            if (MenuEntry.Count == 1) //set focus to first menu entry
+            if (mMenuEntries.Count == 1) //set focus to first menu entry
                 Focus(0);
 
             // If the menu is already active, a new entry is initialised at once, since OnInit has
@@ -68,7 +68,7 @@ namespace ClosedCAVE.Graphic.UI
         private void AdjustEntryPositions()
         {
             int counter = 0;
-            foreach (UIMenuEntry entry in MenuEntry)
+            foreach (UIMenuEntry entry in mMenuEntries)
             {
                 if(entry.MenuLevel != mCurrentMenuLevel)
                 {
@@ -97,14 +97,14 @@ namespace ClosedCAVE.Graphic.UI
             if (FocussedID == -1)
                 return;
 
-            if (MenuEntry[FocussedID].IsLocked())
+            if (mMenuEntries[FocussedID].IsLocked())
                 return;
 
             // The entries of the old level are disabled before Submit changes the current level,
             // and the entries of the new level are enabled afterwards. Reordering these steps
             // would leave the wrong set active.
             DisableMenuEntries();
-            mCurrentMenuLevel = MenuEntry[FocussedID].Submit();
+            mCurrentMenuLevel = mMenuEntries[FocussedID].Submit();
             EnableMenuEntries();
         }
 
@@ -119,8 +119,8 @@ namespace ClosedCAVE.Graphic.UI
                 if (counter > 150)
                     throw new GameException("Error: Menu stuck in endless loop.");
                 // Wraps from the last entry back to the first.
-                Focus((FocussedID + 1) % MenuEntry.Count);
-            } while (!(MenuEntry[FocussedID].MenuLevel == mCurrentMenuLevel && !MenuEntry[FocussedID].IsLocked()));
+                Focus((FocussedID + 1) % mMenuEntries.Count);
+            } while (!(mMenuEntries[FocussedID].MenuLevel == mCurrentMenuLevel && !mMenuEntries[FocussedID].IsLocked()));
         }
         private void Previous()
         {
@@ -133,8 +133,8 @@ namespace ClosedCAVE.Graphic.UI
                     throw new GameException("Error: Menu stuck in endless loop.");
                 // Adding Count before the modulo keeps the index non-negative when stepping back
                 // from 0.
-                Focus((FocussedID - 1 + MenuEntry.Count) % MenuEntry.Count);
-            } while (!(MenuEntry[FocussedID].MenuLevel == mCurrentMenuLevel && !MenuEntry[FocussedID].IsLocked()));
+                Focus((FocussedID - 1 + mMenuEntries.Count) % mMenuEntries.Count);
+            } while (!(mMenuEntries[FocussedID].MenuLevel == mCurrentMenuLevel && !mMenuEntries[FocussedID].IsLocked()));
         }
 
 
@@ -146,23 +146,23 @@ namespace ClosedCAVE.Graphic.UI
         private void Focus(int pEntryID)
         {
             // Out-of-range IDs are ignored. Negative IDs are not checked.
-            if (pEntryID >= MenuEntry.Count)
+            if (pEntryID >= mMenuEntries.Count)
                 return;
             if (FocussedID != -1)
-                MenuEntry[FocussedID].RemoveFocus();
-            MenuEntry[pEntryID].SetFocus();
+                mMenuEntries[FocussedID].RemoveFocus();
+            mMenuEntries[pEntryID].SetFocus();
             FocussedID = pEntryID;
         }
 
         public override void OnUpdate(int pTimeDeltaMs, long pTimeElapsedMs)
         {
-            foreach (UIMenuEntry entry in MenuEntry)
+            foreach (UIMenuEntry entry in mMenuEntries)
                 if (entry.MenuLevel == mCurrentMenuLevel)
                     entry.OnUpdate(pTimeDeltaMs, pTimeElapsedMs);
         }
         public override void Render(UILayer pUILayer)
         {
-            foreach (UIMenuEntry entry in MenuEntry)
+            foreach (UIMenuEntry entry in mMenuEntries)
                 if (entry.MenuLevel == mCurrentMenuLevel)
                     entry.Render(pUILayer);
         }
@@ -181,7 +181,7 @@ namespace ClosedCAVE.Graphic.UI
             Focus(0);
             // Entries on other levels are disabled, and entries on level 0 that an earlier submit
             // disabled are enabled again.
-            foreach (UIMenuEntry entry in MenuEntry)
+            foreach (UIMenuEntry entry in mMenuEntries)
             {
                 if (entry.MenuLevel != mCurrentMenuLevel)
                 {
@@ -198,24 +198,22 @@ namespace ClosedCAVE.Graphic.UI
             GameEngine.EventManager.RemoveEventListener(InputEvents.ARROW_KEY_PRESSED.EventType, OnArrowKeyPressed);
             GameEngine.EventManager.RemoveEventListener(InputEvents.ENTER_KEY_PRESSED.EventType, OnEnterKeyPressed);
             // This assumes at least one entry exists; an empty menu throws here.
-            MenuEntry[FocussedID].RemoveFocus();
+            mMenuEntries[FocussedID].RemoveFocus();
             base.Disable();
-            return;
         }
 
         private void EnableMenuEntries()
         {
-            foreach(UIMenuEntry entry in MenuEntry)
+            foreach(UIMenuEntry entry in mMenuEntries)
             {
                 if (entry.MenuLevel != mCurrentMenuLevel)
                     continue;
                 entry.Enable();
             }
             AdjustEntryPositions();
-            int i;
             // Focus goes to the first entry of the new level, even if that entry is locked.
-            for (i = 0; i < MenuEntry.Count; i++)
-                if (MenuEntry[i].MenuLevel == mCurrentMenuLevel)
+            for (int i = 0; i < mMenuEntries.Count; i++)
+                if (mMenuEntries[i].MenuLevel == mCurrentMenuLevel)
                 {
                     Focus(i);
                     break;
@@ -223,16 +221,15 @@ namespace ClosedCAVE.Graphic.UI
         }
         private void DisableMenuEntries()
         {
-            foreach (UIMenuEntry entry in MenuEntry)
+            foreach (UIMenuEntry entry in mMenuEntries)
             {
                 if (entry.MenuLevel != mCurrentMenuLevel)
                     continue;
                 entry.Disable();
             }
-            return;
         }
 
-        private List<UIMenuEntry> MenuEntry;
+        private List<UIMenuEntry> mMenuEntries;
         private int FocussedID;
         /// <summary>
         /// Level 0 is the start level, and Enable always returns the menu to it.

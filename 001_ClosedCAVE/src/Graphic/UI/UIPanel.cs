@@ -41,9 +41,9 @@ namespace ClosedCAVE.Graphic.UI
           // triangle strip needs. V is flipped so the top of the image appears at the top of the
           // panel.
           mPoints[0] = new GLPoint(0, v, 0, 0);
-          mPoints[1] = new GLPoint(0, 0, 0, (float)(Height));
-          mPoints[2] = new GLPoint(u, v, (float)(Width), 0);
-          mPoints[3] = new GLPoint(u, 0, (float)(Width), (float)(Height));
+          mPoints[1] = new GLPoint(0, 0, 0, Height);
+          mPoints[2] = new GLPoint(u, v, Width, 0);
+          mPoints[3] = new GLPoint(u, 0, Width, Height);
 
           // Runs in OnPostInit and not in the constructor, because the texture size and the Layer
           // are only known once the panel has been added, and its size once it has been packed.
@@ -52,7 +52,7 @@ namespace ClosedCAVE.Graphic.UI
           mPointBuffer.BufferIndexData(mIndices, BeginMode.TriangleStrip, BufferUsageHint.StaticDraw);
           mPointBuffer.TextureID = mGLTextureID;
         }
-        #region IRenderObject Members
+        #region Rendering
 
         public override void Render(UILayer pUILayer)
         {

@@ -89,7 +89,6 @@ namespace ClosedCAVE.Graphic.UI {
             if (sign == 0) 
                 return;
             value+= sign;
-            return;
         }
         
         public override void OnUpdate(int pTimeDeltaMs, long pTimeElapsedMs)

@@ -95,7 +95,7 @@ namespace ClosedCAVE.Interface.Menu
             if (mEntries.Count == 0) return;
             mEntries[mSelectedEntry].Deselect();
             // Moving down from the last entry wraps to 0.
-            mSelectedEntry = (mSelectedEntry = mSelectedEntry + 1) % mEntries.Count;
+            mSelectedEntry = (mSelectedEntry + 1) % mEntries.Count;
             mEntries[mSelectedEntry].Select();
         }
 

@@ -51,7 +51,7 @@ namespace ClosedCAVE.Graphic.Fonts.FreeType
             for (int charIdx = 0; charIdx < chars.Length; charIdx++)
             {
                 char c = chars[charIdx];
-                uint codePoint = (uint)c;
+                uint codePoint = c;
 
                 byte[] bitmapData = RenderRasteredCharacter(codePoint, lineHeightPx);
 
@@ -60,8 +60,7 @@ namespace ClosedCAVE.Graphic.Fonts.FreeType
 
             // Code point 0 is rendered for the '\0' entry, whatever glyph the face maps it to; it
             // is written after the loop so it replaces any '\0' from Chars.
-            byte[] bitmapDataZero = RenderRasteredCharacter(0, lineHeightPx);
-            rasteredFont['\0'] = bitmapDataZero;
+            rasteredFont['\0'] = RenderRasteredCharacter(0, lineHeightPx);
 
             return rasteredFont;
         }
@@ -97,34 +96,34 @@ namespace ClosedCAVE.Graphic.Fonts.FreeType
 
                     FreeTypeLib.RenderGlyph(mFaceRec);
 
-                    FT_GlyphSlotRec gFaceRec = FreeTypeLib.GetLoadedGlyphRec(mFaceRec);
+                    FT_GlyphSlotRec glyphSlot = FreeTypeLib.GetLoadedGlyphRec(mFaceRec);
 
-                    int bitmapWidth = gFaceRec.bitmap.width; //glyph width (only for letter, no max width, no spacing)
-                    int bitmapRows = gFaceRec.bitmap.rows;
+                    int bitmapWidth = glyphSlot.bitmap.width; //glyph width (only for letter, no max width, no spacing)
+                    int bitmapRows = glyphSlot.bitmap.rows;
 
                     // Counts pixels, not bytes of the FreeType buffer; it equals the byte count
                     // only when the bitmap pitch equals its width.
-                    int bitmapPixelBytesV = bitmapWidth * bitmapRows;
+                    int bitmapPixelBytes = bitmapWidth * bitmapRows;
 
-                    if (bitmapPixelBytesV > 0)
+                    if (bitmapPixelBytes > 0)
                     {
                         // The face's descender is in font units, scaled here to whole pixels below
                         // the baseline; it is negative, so the sign flip makes it positive.
                         int descenderPx = (int)Math.Ceiling(-mFaceRec.descender * mPixelsPerEm / mFaceRec.units_per_EM);
-                        int offsetLeftPx = gFaceRec.bitmap_left;
+                        int offsetLeftPx = glyphSlot.bitmap_left;
                         // Places the glyph top relative to the baseline, which sits descenderPx
                         // above the bottom row, e.g. lineHeight 20, top 12, descender 4 gives
                         // offset 4.
-                        int offsetTopPx = pLineHeightPx - (gFaceRec.bitmap_top + descenderPx);
+                        int offsetTopPx = pLineHeightPx - (glyphSlot.bitmap_top + descenderPx);
 
                         // The left bearing is added as padding; the right bearing is not included.
                         int textureWidthPx = bitmapWidth + offsetLeftPx;
 
                         // monochrome bitmap -> 1 Byte pro Pixel (8bit Graustufen)
-                        byte[] monoData = new byte[bitmapPixelBytesV];
+                        byte[] monoData = new byte[bitmapPixelBytes];
                         // Copies width*rows bytes straight from the native buffer, assuming
                         // tightly packed rows.
-                        Marshal.Copy(gFaceRec.bitmap.buffer, monoData, 0, bitmapPixelBytesV);
+                        Marshal.Copy(glyphSlot.bitmap.buffer, monoData, 0, bitmapPixelBytes);
 
                         bitmapData = new byte[pLineHeightPx * textureWidthPx * 4];
                         
@@ -144,9 +143,7 @@ namespace ClosedCAVE.Graphic.Fonts.FreeType
                         // 20 px gives 10 px wide.
                         int textureWidth = pLineHeightPx / 2;
                         
-                        int bitmapDataLenTEST = pLineHeightPx * textureWidth * 4;
-
-                        bitmapData = new byte[bitmapDataLenTEST];
+                        bitmapData = new byte[pLineHeightPx * textureWidth * 4];
                     }
 
             }
@@ -201,15 +198,15 @@ namespace ClosedCAVE.Graphic.Fonts.FreeType
                         int srcIdx = srcRowY * pWidthPx + srcColX;
                         // mask bits of src 8 bit mono src to dst 32 argb, write back in dst buffer
 
-                        byte mData = pSrc[srcIdx];
+                        byte grey = pSrc[srcIdx];
 
                         // Grey level goes into all three colour channels unchanged.
-                        pDst[offset + rOffset] = mData;
-                        pDst[offset + gOffset] = mData;
-                        pDst[offset + bOffset] = mData;
+                        pDst[offset + rOffset] = grey;
+                        pDst[offset + gOffset] = grey;
+                        pDst[offset + bOffset] = grey;
 
                         // determine alpha byte
-                        if (mData == 0)
+                        if (grey == 0)
                         {
                             // Alpha is binary: any nonzero coverage becomes fully opaque, so
                             // antialiasing shows only through colour.
@@ -381,7 +378,7 @@ namespace ClosedCAVE.Graphic.Fonts.FreeType
         private void WriteC(string msg, ConsoleColor pFg, ConsoleColor pBg)
         {
             // Colours are restored after writing so the console keeps its previous colours.
-            ConsoleColor oldfg = Console.ForegroundColor; ;
+            ConsoleColor oldfg = Console.ForegroundColor;
             ConsoleColor oldbg = Console.BackgroundColor;
 
             Console.ForegroundColor = pFg;

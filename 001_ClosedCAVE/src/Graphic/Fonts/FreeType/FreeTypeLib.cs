@@ -58,9 +58,7 @@ namespace ClosedCAVE.Graphic.Fonts.FreeType
 
             // Copies the record at load time; fields that change later in native memory are not
             // reflected in this copy.
-            FT_FaceRec faceRec = (FT_FaceRec)Marshal.PtrToStructure(pFacePtr, typeof(FT_FaceRec));
-
-            return faceRec;
+            return (FT_FaceRec)Marshal.PtrToStructure(pFacePtr, typeof(FT_FaceRec));
         }
 
 
@@ -76,10 +74,10 @@ namespace ClosedCAVE.Graphic.Fonts.FreeType
              *      => FT_Set_Char_Size(face, 0, 12*64, 600, 600);
              */
 
-            int mult1 = pCharSizePt * 64;
+            int charSize26Dot6 = pCharSizePt * 64;
 
             CALL_FT(FT.FT_Set_Char_Size(pFacePtr,
-                                        mult1, mult1,
+                                        charSize26Dot6, charSize26Dot6,
                                         pResolutionDpi, pResolutionDpi));
         }
 
@@ -183,7 +181,7 @@ namespace ClosedCAVE.Graphic.Fonts.FreeType
                 {
                     // A missing key is caught as KeyNotFoundException, so an unknown code still
                     // produces a message.
-                    message = (string)FT.ErrorStrings[pFtErr];
+                    message = FT.ErrorStrings[pFtErr];
                 }
                 catch (KeyNotFoundException)
                 {

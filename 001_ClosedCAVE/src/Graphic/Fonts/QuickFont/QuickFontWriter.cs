@@ -30,7 +30,7 @@ namespace ClosedCAVE.Graphic.Fonts.QuickFont
 		public IFont LoadFont (string pFontType, int pFontSize, System.Drawing.FontStyle pFontStyle)
 		{
 			// Linear search. The list only grows and is never freed.
-			IFont ret = mFonts.FirstOrDefault(IFont => IFont.FontSize == pFontSize && IFont.FontType == pFontType && IFont.FontStyle == pFontStyle);
+			IFont ret = mFonts.FirstOrDefault(font => font.FontSize == pFontSize && font.FontType == pFontType && font.FontStyle == pFontStyle);
 			
 			if (ret == null) {
 				ret = new QuickFont (pFontType, pFontSize, pFontStyle, mViewportWidth, mViewportHeight);

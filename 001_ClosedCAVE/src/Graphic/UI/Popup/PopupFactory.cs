@@ -29,10 +29,8 @@ namespace ClosedCAVE.Graphic.UI.Popup
      */
     public UIPopup CreatePopup(string pInfoText, string pPopupName, int pX, int pY, int pZ, int pWidth, int pHeight)
     {
-      string info = pInfoText;
-      string name = pPopupName;
       // PId++ hands out the current value, then advances it: the first popup gets 0.
-      UIPopup popup = new UIPopup(info, name, PId++);
+      UIPopup popup = new UIPopup(pInfoText, pPopupName, PId++);
       popup.MoveTo(Vector3F.UnitX * pX + Vector3F.UnitY * pY + Vector3F.UnitZ * pZ);
       popup.SetBoundaries(pWidth, pHeight);
       mPopupList.Add(popup);

@@ -99,7 +99,7 @@ namespace ClosedCAVE
         /// <summary>
         /// Only read through the Running property; the update and render handlers do not check it.
         /// </summary>
-        private bool mRunning;  // If running -> Calls the Update & Render-Methods
+        private bool mRunning;
         
         private GameEngine()
         {
@@ -125,7 +125,7 @@ namespace ClosedCAVE
 
             // Event types are registered before the first TriggerEvent so that SYSTEM_INITIALIZED
             // and the later system events have known types.
-            SystemEvents.RegisterEventTypes(EventManager); ;
+            SystemEvents.RegisterEventTypes(EventManager);
             DebugEvents.RegisterEventTypes(EventManager);
             ClosedCAVE.Graphic.GraphicEvents.RegisterEventTypes(EventManager);
             ClosedCAVE.Process.ProcessEvents.RegisterEventTypes(EventManager);
@@ -257,7 +257,7 @@ namespace ClosedCAVE
             // this frame.
             mSceneManager.OnUpdate(deltaTimeMs);
     
-            // Call to game logic onUpdate
+            // Call to game state manager OnUpdate
             mGameStateMgr.OnUpdate(deltaTimeMs);
 
             if (mGameLogic != null)

@@ -156,7 +156,7 @@ namespace ClosedCAVE
 		/// With pActorID 0 the factory assigns the ID; the ID is the register key, and the actor is
 		/// added to Actors.
 		/// </summary>
-		public IActor CreateActor(string pName, int pActorID = 0)
+		public IActor CreateActor(string pName, int pActorID = Actor.INVALID_ACTOR_ID)
 		{
 			IActor tActor = this.ActorFactory.CreateActor(pName, pActorID);
 			// Dictionary.Add throws ArgumentException when an actor with the same ID is already

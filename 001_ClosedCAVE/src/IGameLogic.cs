@@ -22,7 +22,7 @@ namespace ClosedCAVE {
         /// <summary>
         /// Actors are addressed by ID in GetActor and DestroyActor, and by name in FindActor.
         /// </summary>
-        IActor CreateActor(string pName, int pActorID = 0);
+        IActor CreateActor(string pName, int pActorID = Actor.INVALID_ACTOR_ID);
         IActor GetActor(int pActorID);
         /// <summary>
         /// The result reports whether the actor was destroyed.

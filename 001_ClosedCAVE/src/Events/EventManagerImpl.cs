@@ -33,7 +33,7 @@ namespace ClosedCAVE.Events
 		// since actors are requiring to register their event-types this is "safe" access at all times?)...
 		private Dictionary<int, List<DEventListener>> mListenerDictionary;
 		/// <summary>
-		/// Stored but not used by the shown methods; list sizes come from pEstimatedListeners.
+		/// Stored but not used; list sizes come from pEstimatedListeners.
 		/// </summary>
 		private int mListenerCapacity;
 

@@ -54,7 +54,7 @@ namespace ClosedCAVE.Events
 		// Game view states.
 		public static readonly EventInfo VIEW_ATTACHED = new EventInfo("VIEW_ATTACHED", 10);
 		/// <summary>
-		/// No shown code raises VIEW_DETACHED; GameLogic only calls OnDetach when a view is
+		/// Nothing raises VIEW_DETACHED; GameLogic only calls OnDetach when a view is
 		/// removed.
 		/// </summary>
 		public static readonly EventInfo VIEW_DETACHED = new EventInfo("VIEW_DETACHED", 10);

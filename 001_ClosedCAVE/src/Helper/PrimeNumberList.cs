@@ -95,7 +95,7 @@ namespace ClosedCAVE.Helper {
         }
 
         /// <summary>
-        /// Returns the primes stored in an unsorted List.
+        /// Returns the stored primes in ascending order.
         /// </summary>
         public static List<int> Primes {
             get {

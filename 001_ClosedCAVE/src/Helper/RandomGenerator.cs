@@ -37,7 +37,7 @@ namespace ClosedCAVE.Helper {
         [Obsolete("Bad test results asserted!")]
         public double NextDouble() {
             // The result lies in [0, 499/500], so values near 1 are never produced.
-            return (double)(rnd.Next(500)) / (double)(rnd.Next(500, 1000));
+            return (double)rnd.Next(500) / rnd.Next(500, 1000);
         }
 
         /// <summary>
@@ -52,7 +52,7 @@ namespace ClosedCAVE.Helper {
             int max = (int)System.Math.Pow(10, pDecimalPoint);
             // Returns one of max+1 evenly spaced values in [0, 1], both ends included. With 2
             // decimal places the steps are 0.00, 0.01, up to 1.00.
-            return (double)rnd.Next(max + 1) / (double)(max);
+            return (double)rnd.Next(max + 1) / max;
         }
 
     }

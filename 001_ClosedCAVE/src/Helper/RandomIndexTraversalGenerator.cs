@@ -66,9 +66,8 @@ namespace ClosedCAVE.Helper {
         /// <param name="pElementCount"></param>
         public void Init(int pElementCount) {
             PrimeNumberList.Init();
-            // With e below 1626 the skip e^3 + e^2 + e stays below int.MaxValue. For e = 1625, e^3
-            // alone is about 4.29e9 / 1e0, roughly 4.29e9 / 1e0 truncated to int range is checked
-            // below.
+            // Below e = 1626 the skip is at most e^3 - 1, which is under 2^32, so a skip that
+            // overflows int always comes out negative, and the loop below draws again.
             if (pElementCount > 0 && pElementCount < 1626) {//2^31/(1626^3) > 2^31/(int.Max/4)
                 mElementCount = pElementCount;
                 // Taking the prime at or above e leaves no more than prime - e indices that Next
@@ -91,12 +90,6 @@ namespace ClosedCAVE.Helper {
         }
 
         /// <summary>
-        ///  NOTE: Uncool solution, if input pElementCount has a common
-        ///  divisor with the primnumber (given through 2*e), because
-        ///  then the cyclic algorithm will not cycle through every number
-        ///  in the given interval but same numbers again and again...
-        /// 
-        ///  Needs primenumber greater SUM i=2 to e-1 (e%i)
         ///  idx = current + randSkip
         /// </summary>
         /// <returns>Next index of the random index permutation.</returns>

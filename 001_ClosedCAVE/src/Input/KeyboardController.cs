@@ -18,7 +18,7 @@ namespace ClosedCAVE.Input
 		public KeyboardController(HumanView pHumanView) : base(pHumanView)
 		{
 			// Indexed by the numeric key code, so every code that can arrive must be below 131.
-			mKeyStates = new bool[131];
+			mKeyStates = new bool[(int) KeyCode.LastKey];
 		}
 		
 		#region Interface
@@ -43,8 +43,7 @@ namespace ClosedCAVE.Input
 		
 		protected bool IsPressed(KeyCode pKeyCode)
 		{
-			bool isPressed = mKeyStates[(int) pKeyCode];
-			return isPressed;
+			return mKeyStates[(int) pKeyCode];
 		}
 		
 		private void OnKeyDownDelegate(object sender, KeyboardKeyEventArgs e)
@@ -108,8 +107,7 @@ namespace ClosedCAVE.Input
 		
 		private KeyCode TranslateToKeyCode(Key pKey)
 		{
-			KeyCode keyCode = (KeyCode) pKey;
-			return keyCode;
+			return (KeyCode) pKey;
 		}
 		#endregion		
 	}

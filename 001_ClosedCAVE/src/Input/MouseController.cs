@@ -64,10 +64,10 @@ namespace ClosedCAVE.Input
 			mLastWindowY = mMouseInputData.WindowY;
 			
 			// Add event handlers
-			mMouse.ButtonDown += new System.EventHandler<MouseButtonEventArgs>(OnButtonDownDelegate);
-			mMouse.ButtonUp += new System.EventHandler<MouseButtonEventArgs>(OnButtonUpDelegate);
-			mMouse.Move += new System.EventHandler<MouseMoveEventArgs>(OnMoveDelegate);
-			mMouse.WheelChanged += new System.EventHandler<MouseWheelEventArgs>(OnWheelChangedDelegate);
+			mMouse.ButtonDown += OnButtonDownDelegate;
+			mMouse.ButtonUp += OnButtonUpDelegate;
+			mMouse.Move += OnMoveDelegate;
+			mMouse.WheelChanged += OnWheelChangedDelegate;
 		}
 		public override void OnDelete()
 		{

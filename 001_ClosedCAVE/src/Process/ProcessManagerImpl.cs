@@ -115,8 +115,6 @@ namespace ClosedCAVE.Process
                     {
                         AttachProcess(follower);
                     }
-                    // A process that stays dead until the next update is queued for detach again,
-                    // so it can be removed and notified twice.
                     DetachProcess(currProcess);
                 }
                 else

@@ -19,7 +19,7 @@ namespace ClosedCAVE.Scene
         {
             // One flag per key code, indexed by the cast key value; a key whose value is 131 or
             // higher would throw IndexOutOfRange.
-            mKeyStates = new bool[131];
+            mKeyStates = new bool[(int) KeyCode.LastKey];
         }
 
         public void OnInit()
@@ -40,8 +40,7 @@ namespace ClosedCAVE.Scene
 
         protected bool IsPressed(KeyCode pKeyCode)
         {
-            bool pressed = mKeyStates[(int) pKeyCode];
-            return pressed;
+            return mKeyStates[(int) pKeyCode];
         }
 
         private void OnKeyDownDelegate(object sender, KeyboardKeyEventArgs e)
@@ -127,8 +126,7 @@ namespace ClosedCAVE.Scene
         private KeyCode TranslateToKeyCode(Key pKey)
         {
             // Plain cast: KeyCode values must match the OpenTK Key values one to one.
-            KeyCode keyCode = (KeyCode) pKey;
-            return keyCode;
+            return (KeyCode) pKey;
         }
     }
 }

@@ -121,7 +121,7 @@ namespace ClosedCAVE.Views {
 
 			// Subscribed before the size is cached, so every later resize refreshes WindowWidthPx
 			// and WindowHeightPx through Resize.
-			GameEngine.Instance.Window.Resize += new EventHandler<EventArgs>(WindowResizeDelegate);
+			GameEngine.Instance.Window.Resize += WindowResizeDelegate;
 			WindowWidthPx = GameEngine.Instance.Window.Width;
 			WindowHeightPx = GameEngine.Instance.Window.Height;
 
@@ -292,10 +292,10 @@ namespace ClosedCAVE.Views {
 		protected virtual UILayer CreateUILayer() {
 			// Create UI-Layer
 			UILayer ui = new UILayer(GameEngine.Instance.Settings.GraphicsWidth, GameEngine.Instance.Settings.GraphicsHeight);
-			UIRoot sample = new UIRoot();
+			UIRoot uiRoot = new UIRoot();
 			// The UI root is created against this view's GameLogic.
-			sample.OnCreate(GameLogic);
-			ui.SetUI(sample, true);
+			uiRoot.OnCreate(GameLogic);
+			ui.SetUI(uiRoot, true);
 			ui.ZOrder = 2;
 
 			return ui;

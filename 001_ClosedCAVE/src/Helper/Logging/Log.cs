@@ -62,7 +62,7 @@ namespace ClosedCAVE.Helper.Logging {
         
 
 
-        protected abstract void Write(LogLevel pLevel, String Tag, String pFormat, params object[] pArgs);
+        protected abstract void Write(LogLevel pLevel, String pTag, String pFormat, params object[] pArgs);
 
         protected Log(LogLevel pLevel) {
             mLevel = pLevel;

@@ -8,7 +8,7 @@ using ClosedCAVE.Input;
 namespace Example
 {
     /// <summary>
-    /// The player's look: an orange rectangle in the scene, at the actor's position.
+    /// The player's look: an orange-red rectangle in the scene, at the actor's position.
     /// </summary>
     public class ExampleRenderComponent : RenderComponent
     {

@@ -28,7 +28,7 @@ namespace Example
 
         public void SwitchCamera()
         {
-            Camera = Camera == mCamera2D ? (Camera)mCamera3D : mCamera2D;
+            Camera = Camera == mCamera2D ? mCamera3D : mCamera2D;
         }
 
         public override void OnRender()

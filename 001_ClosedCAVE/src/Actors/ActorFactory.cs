@@ -68,7 +68,7 @@ namespace ClosedCAVE.Actors
 
         #region create actors
         /// <param name="pName"></param>
-        /// <param name="pActorID">If this is provided, the pName is not relevant</param>
+        /// <param name="pActorID">If this is provided, it is used instead of a generated ID</param>
         public IActor CreateActor(string pName, int pActorID = Actor.INVALID_ACTOR_ID)
         {
             int vActorID = pActorID;
@@ -86,7 +86,7 @@ namespace ClosedCAVE.Actors
         }
 
         /// <summary>
-        /// This loads an actor from a resource with its ID being the given
+        /// This loads an actor from a resource
         /// </summary>
         /// <param name="pResourceID"></param>
         /// <returns></returns>

@@ -187,7 +187,7 @@ namespace ClosedCAVE.Configuration
           return UInt32.Parse(pValue);
         case TypeCode.UInt64:
           return UInt64.Parse(pValue);
-        // Reached only for an unknown type; any type not listed falls through to the final null.
+        // Empty stands for a null type, which is rejected above; any type not listed falls through to the final null.
         case TypeCode.Empty:
           return null;
       }

@@ -31,7 +31,7 @@ namespace ClosedCAVE.Networking
             client = new TcpClient();
             client.Connect(IPAddress.Parse(ipv4), port);
             // Start receiving messages in the background.
-            thread = new Thread(new ThreadStart(Service));
+            thread = new Thread(Service);
             thread.IsBackground = true;
             thread.Start();
         }

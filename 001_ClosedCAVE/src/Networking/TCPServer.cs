@@ -83,19 +83,19 @@ namespace ClosedCAVE.Networking
                     break;
                 }
                 byte[] buffer = new byte[len];
-                int l = 0;
+                int offset = 0;
                 // Read may return fewer bytes than asked for, so keep reading until the whole
                 // frame has arrived.
-                while (l < len)
+                while (offset < len)
                 {
-                    int n = networkStream.Read(buffer, l, len - l);
-                    if (n <= 0)
+                    int read = networkStream.Read(buffer, offset, len - offset);
+                    if (read <= 0)
                         break;
-                    l += n;
+                    offset += read;
                 }
                 // A stream that ends partway through a frame drops that partial message and ends
                 // the loop.
-                if (l < len)
+                if (offset < len)
                 {
                     ThreadIsRunning = false;
                     break;

@@ -14,9 +14,6 @@ namespace ClosedCAVE.Resources
         private CabInfo mCabFile;
         private Dictionary<string, CabFileInfo> mEntries;
 
-        /// <summary>
-        /// The reported parameter name differs from the actual one.
-        /// </summary>
         public CabResourceFile(string pRelativePath)
         {
             if (pRelativePath == null)

@@ -14,9 +14,6 @@ namespace ClosedCAVE.Resources
         private ZipFile mZipFile;
         private Dictionary<string, ZipEntry> mEntries;
 
-        /// <summary>
-        /// The reported parameter name differs from the actual one.
-        /// </summary>
         public ZipResourceFile(string pRelativePath)
         {
             if (pRelativePath == null)

@@ -44,16 +44,16 @@ namespace ClosedCAVE.Components.Serialization
             return ToBinary(pComponent, ref pData, 0);
         }
 
-        public int ToBinary(IComponent pComponent, ref byte[] pData, int StartIndex)
+        public int ToBinary(IComponent pComponent, ref byte[] pData, int pStartIndex)
         {
             Vector3F vPosition = ((CPosition)pComponent).Position;
             float[] vValues = new float[] { vPosition.X, vPosition.Y, vPosition.Z };
             // a buffer that is too small (or null) is replaced by a larger copy
-            if (pData == null || pData.Length < StartIndex + BINARY_LENGTH)
+            if (pData == null || pData.Length < pStartIndex + BINARY_LENGTH)
             {
-                Array.Resize(ref pData, StartIndex + BINARY_LENGTH);
+                Array.Resize(ref pData, pStartIndex + BINARY_LENGTH);
             }
-            Buffer.BlockCopy(vValues, 0, pData, StartIndex, BINARY_LENGTH);
+            Buffer.BlockCopy(vValues, 0, pData, pStartIndex, BINARY_LENGTH);
             return BINARY_LENGTH;
         }
         #endregion

@@ -15,9 +15,9 @@ namespace ClosedCAVE.Components.Serialization {
         /// </summary>
         int ToBinary(IComponent pComponent, ref byte[] pData);
         /// <summary>
-        /// This overload starts writing at StartIndex.
+        /// This overload starts writing at pStartIndex.
         /// </summary>
-        int ToBinary(IComponent pComponent, ref byte[] pData, int StartIndex);
+        int ToBinary(IComponent pComponent, ref byte[] pData, int pStartIndex);
 
         IComponent FromXml(XElement pXmlElement);
         XElement ToXml(IComponent pComponent);

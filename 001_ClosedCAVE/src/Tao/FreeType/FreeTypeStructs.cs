@@ -26,7 +26,7 @@ namespace Tao.FreeType {
     }
 
     /// <summary>
-    /// Mixes short and int fields.
+    /// Mixes short and long fields.
     /// </summary>
     public struct FT_Bitmap_Size {
         public short height;

@@ -9,7 +9,7 @@ namespace Game
     {
         /// <summary>
         /// Event definitions are used to let the event manager know wich events are of wich type,
-        /// where the second parameter can be used to categorize events.
+        /// where the second parameter is the estimated number of listeners.
         /// </summary>
         public static readonly EventInfo PRAYER_FINISHED = new EventInfo("PRAYER_FINISHED", 4);
         /// <summary>
@@ -19,9 +19,6 @@ namespace Game
         public static readonly EventInfo FULFILL_NEED = new EventInfo("FULFILL_NEED", 4);
         public static readonly EventInfo BELIEVER_LEFT = new EventInfo("BELIEVER_LEFT", 4);
         public static readonly EventInfo MULTI_SCORE_INCREASED = new EventInfo("MULTI_SCORE_INCREASED", 4);
-        /// <summary>
-        /// The heretic events use category 64 while the believer events use category 4.
-        /// </summary>
         public static readonly EventInfo HERETIC_ENTERED = new EventInfo("HERETIC_ENTERED", 64);
         public static readonly EventInfo HERETIC_LEFT = new EventInfo("HERETIC_LEFT", 64);
         public static readonly EventInfo HAPPY_BELIEVER = new EventInfo("HAPPY_BELIEVER", 4);

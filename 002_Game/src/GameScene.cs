@@ -35,12 +35,12 @@ namespace Game
         {
             base.Enable();
             Levels = new List<string>();
-            Levels.Add("Level " + 0);
-            Levels.Add("Level " + 1);
-            Levels.Add("Level " + 2);
-            Levels.Add("Level " + 3);
-            Levels.Add("Level " + 4);
-            Levels.Add("Level " + 5);
+            Levels.Add("Level 0");
+            Levels.Add("Level 1");
+            Levels.Add("Level 2");
+            Levels.Add("Level 3");
+            Levels.Add("Level 4");
+            Levels.Add("Level 5");
             StartLevel();
         }
 
@@ -48,9 +48,9 @@ namespace Game
         {
             // The labels and objects of the previous level are disabled before the lists are
             // cleared, so their event listeners are removed and not left behind.
-            foreach (UILabel obj in mLabels)
+            foreach (UILabel label in mLabels)
             {
-                obj.Disable();
+                label.Disable();
             }
 
             foreach (ObjectHandle obj in mObjects)

@@ -43,7 +43,7 @@ namespace Game
             // The second argument to AddMenuEntry is the state name handed to
             // StateManager.ChangeGameState, so "Play" and "Exit" must match its cases.
             Menu newGame = new Menu(20, -60, 500, 500);
-            mLabels.Add((UILabel)newGame);
+            mLabels.Add(newGame);
             newGame.AddMenuEntry("Neue Predigt beginnen","Play", 30);
             newGame.AddMenuEntry("Kirche verlassen", "Exit", 30);
 

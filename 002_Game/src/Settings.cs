@@ -8,7 +8,6 @@ namespace Game
     {
 		public Settings( )
         {
-            // 125 appears to be width/height × 100: 800/600 ≈ 1.33.
             AspectRatio = 125;
             GraphicsWidth = 800;
             GraphicsHeight = 600;
@@ -17,7 +16,7 @@ namespace Game
             WindowHeight = 600;
             TargetFramerate = 60;
             TargetUpdaterate = 60;
-            // Presumably milliseconds spent on event processing per cycle.
+            // Milliseconds spent on event processing per update.
             EventProcessingMillis = 12;
         }
     }

@@ -15,7 +15,7 @@ namespace Game.Gottesdienst
         public bool Activated { get; protected set; }
         private bool Leaving;
         public Need Need { get; protected set; }
-        private bool mDisposed = false;
+        private bool mHasLeft = false;
         public string IMGPath { get; protected set; }
         public float Threshold { get; protected set; }
 
@@ -23,11 +23,11 @@ namespace Game.Gottesdienst
         /// The listener is registered in the constructor and never removed, so an instance keeps
         /// receiving FULFILL_NEED for as long as it is referenced.
         /// </summary>
-        public Heretic(Need mNeed, float pThreshold)
+        public Heretic(Need pNeed, float pThreshold)
         {
             X = 12 * 32;
             Y = 19 * 32 + 8;
-            this.Need = mNeed;
+            this.Need = pNeed;
             Threshold = pThreshold;
             IMGPath = "heretic1up.png";
 
@@ -50,7 +50,7 @@ namespace Game.Gottesdienst
         }
 
         /// <summary>
-        /// Resets to the door position so the same instance can be activated again; mDisposed is
+        /// Resets to the door position so the same instance can be activated again; mHasLeft is
         /// cleared so HERETIC_LEFT can be triggered again.
         /// </summary>
         public void Reactivate()
@@ -61,7 +61,7 @@ namespace Game.Gottesdienst
             Y = 19 * 32 + 8;
             IMGPath = "heretic1up.png";
             Leaving = false;
-            mDisposed = false;
+            mHasLeft = false;
         }
 
         public void Activate()
@@ -93,11 +93,11 @@ namespace Game.Gottesdienst
             {
                 Y += (int)(pDeltaTime * 0.1f);
 
-                // mDisposed makes sure HERETIC_LEFT is triggered only once per activation, so
+                // mHasLeft makes sure HERETIC_LEFT is triggered only once per activation, so
                 // believers undo exactly one 1500 ms penalty.
-                if (!mDisposed && Y > 19 * 32 + 8)
+                if (!mHasLeft && Y > 19 * 32 + 8)
                 {
-                    mDisposed = true;
+                    mHasLeft = true;
                     EventManager.TriggerEvent(GameEvents.HERETIC_LEFT.EventType, null);
                 }
             }

@@ -157,9 +157,9 @@ namespace Game.Gottesdienst
             CurrentPrayer = ActivePrayers[pId];
             CurrentPrayer.Activate();
 
-            Predigt activeTemp = GetNewPrayer(pId);
+            Predigt newPrayer = GetNewPrayer(pId);
             ActivePrayers.RemoveAt(pId);
-            ActivePrayers.Insert(pId, activeTemp);
+            ActivePrayers.Insert(pId, newPrayer);
         }
 
         private void OnPrayerFinished(int pEventType, object pEventData)
@@ -180,7 +180,7 @@ namespace Game.Gottesdienst
             do
             {
                 newPrayer = mPredigten[mRandom.Next(0, mPredigten.Count)];
-            } while (ActivePrayers.Contains(newPrayer) && (object) newPrayer != (object) ActivePrayers[pId]);
+            } while (ActivePrayers.Contains(newPrayer) && newPrayer != ActivePrayers[pId]);
 
             return newPrayer;
         }

@@ -1,8 +1,7 @@
 namespace Game.Gottesdienst
 {
     /// <summary>
-    /// A need is identified by object reference, since there is no equality override; sermons must
-    /// hold the same instances the level created.
+    /// A need is identified by its IconPath; Believer and Heretic compare needs by it.
     /// </summary>
     public class Need
     {

@@ -41,7 +41,6 @@ namespace Game.Gottesdienst
 
         public bool IsReady()
         {
-            // mRemainingCooldown is never assigned in this class, so this always returns true.
             return mRemainingCooldown == 0;
         }
 

@@ -89,7 +89,7 @@ namespace Game.Interface
                 Graphics.DrawSprite("bench.png", 32 * bench.X, 32 * bench.Y, 96, 32);
             }
 
-            Graphics.DrawSprite("priest.png", 1 * 32 * 12, 3 * 32, 32, 32);
+            Graphics.DrawSprite("priest.png", 12 * 32, 3 * 32, 32, 32);
 
             foreach (Bench bench in mLevel.Benches)
             {
@@ -107,7 +107,7 @@ namespace Game.Interface
                         {
                             // Runs from 1 down to 0 as patience drains; halfway, the red and green
                             // channels are both about 127.
-                            float lRatio = (float)believer.RemainingPatience / (float)believer.Patience;
+                            float lRatio = (float)believer.RemainingPatience / believer.Patience;
                             Color lColor = Color.FromArgb((int)(255 * (1 - lRatio)), (int)(255 * lRatio), 0);
                             Graphics.DrawSprite("", (int)believer.X, (int)believer.Y - 38, (int)(32 * lRatio), 12, Color.Black);
                             Graphics.DrawSprite("", (int)believer.X + 2, (int)believer.Y - 36, (int)(28 * lRatio), 10, lColor);

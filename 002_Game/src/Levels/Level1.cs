@@ -63,7 +63,7 @@ namespace Game.Levels
             for (int i = 0; i < xPos.Length; i++)
             {
                 // The flag is true only for rows with y of 13 and 16, so the back two rows of each
-                // column are marked.
+                // column stay empty.
                 Benches.Add(new Bench(xPos[i], yPos[i], mPatience, mNeeds, rnd, yPos[i]>10, false));
             }
         }

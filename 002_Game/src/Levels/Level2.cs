@@ -10,8 +10,7 @@ namespace Game.Levels
         {
             mPatience = 7;
             Number = 2;
-            // CurrentTime and MaxTime are in milliseconds, judging by Predigt turning seconds into
-            // ms with a factor of 1000; 30000 gives a 30-second level.
+            // CurrentTime and MaxTime are in milliseconds; 30000 gives a 30-second level.
             CurrentTime = 30000;
             MaxTime = 30000;
             // Medal thresholds go Gold > Silver > Bronze; keep that order when retuning, because

@@ -64,6 +64,11 @@ namespace ClosedCAVE.Networking
                 // DisposeThread stopped the listener before a client connected.
                 return;
             }
+            catch (InvalidOperationException)
+            {
+                // The same, when it stopped before AcceptSocket began; covers ObjectDisposedException.
+                return;
+            }
             networkStream = new NetworkStream(soc);
             ThreadIsRunning = true;
             while (ThreadIsRunning)
